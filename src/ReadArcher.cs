@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct ReadArcher
+{
+	/// <summary>
+	/// Holds the raw text asset that is read for archer data.
+	/// </summary>
+	public TextAsset data;
+}

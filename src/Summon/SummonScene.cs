@@ -1,0 +1,16 @@
+using UnityEngine;
+using DataManager ;
+using UnityEngine.UI;
+using DG.Tweening;
+using Hero;
+using Lobby ;
+
+namespace Summon
+{
+	/// <summary>
+	/// Declares no members, so all behavior is inherited from SSController.
+	/// </summary>
+	public class SummonScene : SSController
+	{
+	}
+}
