@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Constant;
+using static Constant;
 using Security;
 using Data;
 using I2.Loc;

@@ -1,15 +1,17 @@
 using UnityEngine;
 
-public class ImagePath
+public static partial class Constant
 {
-    public string CountryImage = "CountryImage/";
+public static class ImagePath
+{
+    public const string CountryImage = "CountryImage/";
 
-    public string EncyclopediaTips(int id)
+    public static string EncyclopediaTips(int id)
     {
         return "GameplayTips/" + id.ToString();
     }
 
-    public string SaleBundleHeroBorder(int heroId)
+    public static string SaleBundleHeroBorder(int heroId)
     {
         return "SaleBundleHeroBorders/heroborder_" + heroId.ToString();
     }
@@ -18,76 +20,76 @@ public class ImagePath
     /// The id appears twice, in the folder and the file name: HeroIcon(4) gives
     /// "HerosIcons/Hero_4/hero_icon_4".
     /// </summary>
-    public string HeroIcon(int heroId)
+    public static string HeroIcon(int heroId)
     {
         return "HerosIcons/Hero_" + heroId.ToString() + "/hero_icon_" + heroId.ToString();
     }
 
-    public string HeroLargeIcon(int heroId)
+    public static string HeroLargeIcon(int heroId)
     {
         return "HerosIcons/Hero_" + heroId.ToString() + "/hero_large_" + heroId.ToString();
     }
 
-    public string HeroSkillIcon(int heroId, int skillIndex)
+    public static string HeroSkillIcon(int heroId, int skillIndex)
     {
         // No separator after "icon": HeroSkillIcon(4, 2) gives
         // "HerosIcons/Hero_4/hero_skill_icon2_4".
         return "HerosIcons/Hero_" + heroId.ToString() + "/hero_skill_icon" + skillIndex.ToString() + "_" + heroId.ToString();
     }
 
-    public string EnemyMiniIcon(int enemyId)
+    public static string EnemyMiniIcon(int enemyId)
     {
         return "EnemiesIcons/enemy_miniicon_" + enemyId.ToString();
     }
 
-    public string TournamentRankIcon(Tournament.RankType rankType)
+    public static string TournamentRankIcon(Tournament.RankType rankType)
     {
         // Uses the enum's numeric value, so reordering Tournament.RankType changes which file
         // loads.
         return "TournamentRanksIcons/rank_" + ((int)rankType).ToString();
     }
 
-    public string GuideEnemyIcon(int enemyId)
+    public static string GuideEnemyIcon(int enemyId)
     {
         return "GuideEnemies/" + enemyId;
     }
 
-    public string GuideTowerIcon(int level, int branch)
+    public static string GuideTowerIcon(int level, int branch)
     {
         return "GuideTowers/tower_" + level.ToString() + "_" + branch.ToString();
     }
 
-    public string GuideUnknown()
+    public static string GuideUnknown()
     {
         return "guide_unknown";
     }
 
-    internal string RuneIcon(int id, int star)
+    internal static string RuneIcon(int id, int star)
     {
         // Star comes before id: RuneIcon(7, 3) gives "RunesIcons/rune_3_7".
         return "RunesIcons/rune_" + star + "_" + id;
     }
 
-    internal string RuneBg(int star)
+    internal static string RuneBg(int star)
     {
         return "RunesIcons/rune_" + star + "_bg";
     }
 
-    internal string GemIcon(bool isSmall = true)
+    internal static string GemIcon(bool isSmall = true)
     {
         if (isSmall)
             return "SpentsIcons/gem_small";
         return "SpentsIcons/gem_large";
     }
 
-    internal string CrystalIcon(bool isSmall = true)
+    internal static string CrystalIcon(bool isSmall = true)
     {
         if (isSmall)
             return "SpentsIcons/crystal_small";
         return "SpentsIcons/crystal_large";
     }
 
-    internal string CrystalKeyOpen(bool isSmall = true)
+    internal static string CrystalKeyOpen(bool isSmall = true)
     {
         if (isSmall)
             return "SpentsIcons/crystal_key_open_small";
@@ -98,7 +100,7 @@ public class ImagePath
     /// Casting an int to an enum never throws; an index outside the enum yields its number as the
     /// name, such as "9_9".
     /// </summary>
-    internal string LanguageIcon(int index)
+    internal static string LanguageIcon(int index)
     {
         Language.LanguageType temp = Language.LanguageType.en;
         try
@@ -112,4 +114,5 @@ public class ImagePath
 
         return "LanguagesIcons/" + index + "_" + temp.ToString();
     }
+}
 }

@@ -5,43 +5,46 @@ using UnityEngine;
 /// → "GamePlay", RequireBuyItemPopup → "RequireBuyItemScene" and TournamentRewardScene →
 /// "TournamentRewardsScene".
 /// </summary>
-public class SceneName
+public static partial class Constant
 {
-    public string MainMenu = "MainMenu";
-    public string WorldMap = "WorldMap";
-    public string Gameplay = "GamePlay";
-    public string RewardPopupScene = "RewardPopupScene";
-    public string PausePopupScene = "PausePopupScene";
-    public string SelectHeroScene = "SelectHeroScene";
-    public string SelectLanguageScene = "SelectLanguageScene";
-    public string RequirePopupScene = "RequirePopupScene";
-    public string NotifyPopupScene = "NotifyPopupScene";
-    public string HeroScene = "HeroScene";
-    public string EncyclopediaScene = "EncyclopediaScene";
-    public string UpgradeScene = "UpgradeScene";
-    public string ShopScene = "ShopScene";
-    public string QuestScene = "QuestScene";
-    public string FeedbackBetaScene = "FeedbackBetaScene";
-    public string NewsFeedScene = "NewsFeedScene";
-    public string NotifyRequirePopupScene = "NotifyRequirePopupScene";
-    public string RequireBuyItemPopup = "RequireBuyItemScene";
-    public string FacebookScene = "FacebookScene";
-    public string RewardGiftPopupScene = "RewardGiftPopupScene";
-    public string RollupScene = "RollupScene";
-    public string BackupRestorePopupScene = "BackupRestorePopupScene";
-    public string WorldMapSettingScene = "WorldMapSettingScene";
-    public string CreditScene = "CreditScene";
+public static class SceneName
+{
+    public const string MainMenu = "MainMenu";
+    public const string WorldMap = "WorldMap";
+    public const string Gameplay = "GamePlay";
+    public const string RewardPopupScene = "RewardPopupScene";
+    public const string PausePopupScene = "PausePopupScene";
+    public const string SelectHeroScene = "SelectHeroScene";
+    public const string SelectLanguageScene = "SelectLanguageScene";
+    public const string RequirePopupScene = "RequirePopupScene";
+    public const string NotifyPopupScene = "NotifyPopupScene";
+    public const string HeroScene = "HeroScene";
+    public const string EncyclopediaScene = "EncyclopediaScene";
+    public const string UpgradeScene = "UpgradeScene";
+    public const string ShopScene = "ShopScene";
+    public const string QuestScene = "QuestScene";
+    public const string FeedbackBetaScene = "FeedbackBetaScene";
+    public const string NewsFeedScene = "NewsFeedScene";
+    public const string NotifyRequirePopupScene = "NotifyRequirePopupScene";
+    public const string RequireBuyItemPopup = "RequireBuyItemScene";
+    public const string FacebookScene = "FacebookScene";
+    public const string RewardGiftPopupScene = "RewardGiftPopupScene";
+    public const string RollupScene = "RollupScene";
+    public const string BackupRestorePopupScene = "BackupRestorePopupScene";
+    public const string WorldMapSettingScene = "WorldMapSettingScene";
+    public const string CreditScene = "CreditScene";
 
-    public string TournamentScene = "TournamentScene";
-    public string TournamentRewardScene = "TournamentRewardsScene";
-    public string TournamentSetNameScene = "TournamentSetNameScene";
-    public string CommentLikeScene = "CommentLikeScene";
-    public string TournamentResultScene = "TournamentResultScene";
-    public string TournamentRules = "TournamentRules";
-    public string ShopSalebundleScene = "ShopSalebundleScene";
-    public string ShopSalebundleNotHeroScene = "ShopSalebundleNotHeroScene";
-    public string ShopSalebundleMultiHeroScene = "ShopSalebundleMultiHeroScene";
-    public string RequireChoicePopupScene = "RequireChoicePopupScene";
-    public string GiftCodeScene = "GiftCodeScene";
-    public string RuneScene = "RuneScene";
+    public const string TournamentScene = "TournamentScene";
+    public const string TournamentRewardScene = "TournamentRewardsScene";
+    public const string TournamentSetNameScene = "TournamentSetNameScene";
+    public const string CommentLikeScene = "CommentLikeScene";
+    public const string TournamentResultScene = "TournamentResultScene";
+    public const string TournamentRules = "TournamentRules";
+    public const string ShopSalebundleScene = "ShopSalebundleScene";
+    public const string ShopSalebundleNotHeroScene = "ShopSalebundleNotHeroScene";
+    public const string ShopSalebundleMultiHeroScene = "ShopSalebundleMultiHeroScene";
+    public const string RequireChoicePopupScene = "RequireChoicePopupScene";
+    public const string GiftCodeScene = "GiftCodeScene";
+    public const string RuneScene = "RuneScene";
+}
 }

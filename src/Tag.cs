@@ -3,13 +3,16 @@ using UnityEngine;
 /// <summary>
 /// Tag strings must match tags defined in the Unity project, or tag comparisons will fail.
 /// </summary>
-public class Tag
+public static partial class Constant
 {
-    public string Enemy = "enemy";
-    public string Tower = "tower";
-    public string Bullet = "bullet";
-    public string TowerPoint = "tower_point";
-    public string Hero = "hero";
-    public string HeroPoint = "hero_point";
-    public string Map = "map";
+public static class Tag
+{
+    public const string Enemy = "enemy";
+    public const string Tower = "tower";
+    public const string Bullet = "bullet";
+    public const string TowerPoint = "tower_point";
+    public const string Hero = "hero";
+    public const string HeroPoint = "hero_point";
+    public const string Map = "map";
+}
 }

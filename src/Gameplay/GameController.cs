@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using Unit;
 using UnityEngine;
 using UI;
-using Constant;
+using static Constant;
 using Skill;
 using Tutorial;
 using Tournament;

@@ -4,7 +4,7 @@ using UnityEngine;
 using SocialTD2;
 using Data;
 using LocalData;
-using Constant;
+using static Constant;
 
 namespace Quest
 {

@@ -6,7 +6,7 @@ using System;
 using Data;
 using UI;
 using Gameplay;
-using Constant;
+using static Constant;
 using UnityEngine.SceneManagement;
 using WorldMap;
 using Tournament;
