@@ -20,15 +20,15 @@ public class GameClient : SingletonMonoBehaviour<GameClient>
 {
 
     [SerializeField]
-    private string ServerUri;
+    public string ServerUri;
 
     [SerializeField]
-    private string ServerTestUri;
+    public string ServerTestUri;
 
     [SerializeField]
     private string ClientKey;
     [SerializeField]
-    private string ServerGiftCodeUri;
+    public string ServerGiftCodeUri;
     [SerializeField]
     private string GiftCodeGameId;
     /// <summary>

@@ -16,5 +16,7 @@ public enum ImageType
 	TournamentElo,
 	TournamentRank,
 	TournamentEnergy,
-	RewardVideo
+	RewardVideo,
+	// The language list passes None for its country flags.
+	Country = None
 }

@@ -21,5 +21,15 @@ public enum ItemType
     /// <summary>
     /// None is last and not 0, so a zero-initialized ItemType reads as Gem.
     /// </summary>
-    None
+    None,
+    // Other names the code uses for the members above (same numbers, as tables and saves store them).
+    Item = Power,
+    PowerItem = Power,
+    HeroUnlock = UnlockHero,
+    HeroUnLock = UnlockHero,
+    HeroUpLevel = UpLevelHero,
+    MapStar = UnlockMap,
+    StarAllMap = UnlockMapTo,
+    RuneKey = RuneKeyOpen,
+    GEAR_NOMAL = None
 }

@@ -41,12 +41,18 @@ if "--init" in sys.argv:  # first run: every file counts as not yet built
     src = os.path.join(ROOT, "src")
     original = [os.path.relpath(os.path.join(d, f), src) for d, _, fs in os.walk(src) for f in fs if f.endswith(".cs")]
     original = [f for f in original if not f.startswith(("obj", "bin"))]
+# files that git does not track yet are tried too; those that fail are named, to be left out of a commit
+def new_files():
+    return set(subprocess.run(["git", "ls-files", "--others", "--exclude-standard", "--", "*.cs"],
+                              cwd=os.path.join(ROOT, "src"), capture_output=True, text=True).stdout.split())
 excluded = set()
 while True:
+    untracked = new_files()
     bad, other, out = failing(excluded)
+    untracked |= new_files()
     if other:
         print("errors outside src/:", *sorted(other), sep="\n  "); write(*read()[:3], original); sys.exit(1)
-    broken = bad - set(original)
+    broken = bad - set(original) - untracked
     if broken:
         print("files already built fail now:", *sorted(broken), sep="\n  ")
         print("\n".join(l for l in out.splitlines() if any(f in l for f in broken))[:6000])
@@ -54,7 +60,9 @@ while True:
     if not bad:
         break
     excluded |= bad
-came_in = sorted(set(original) - excluded)
+came_in = sorted(set(original) - excluded - untracked)
+for f in sorted(untracked & excluded):
+    print("  new, does not compile yet:", f)
 print(f"{len(came_in)} files come in, {len(excluded)} stay out")
 for f in came_in:
     print("  +", f)

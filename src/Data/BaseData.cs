@@ -77,7 +77,7 @@ namespace Data
 		/// Returns default(T) when the type is missing, the index is too large, or the cast fails;
 		/// a negative index lands in the catch.
 		/// </summary>
-		public T GetLocalData<T>(LocalDataType dataType, int index)
+		public T GetLocalData<T>(LocalDataType dataType, int index = 0)
 		{
 			try
 			{

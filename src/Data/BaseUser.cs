@@ -2,7 +2,6 @@
 
 
 using CompressString;
-using Datas;
 using Newtonsoft.Json;
 using System;
 

@@ -34,7 +34,7 @@ namespace LocalData
 
 		List<SkillAllLevelData> skills;
 
-		List<SkillData> skillsCached;
+		List<Skill.SkillData> skillsCached;
 
 		int levelCached;
 
@@ -144,7 +144,7 @@ namespace LocalData
 		/// <summary>
 		/// Holds only one level at a time, so switching levels rebuilds the list.
 		/// </summary>
-		public List<SkillData> GetSkills(int level)
+		public List<Skill.SkillData> GetSkills(int level = 0)
         {
 			// levelCached starts at 0, so the first call for level 0 skips this reset, but the
 			// list is still null and gets built.
@@ -156,13 +156,13 @@ namespace LocalData
 
 			if(skillsCached == null)
             {
-				skillsCached = new List<SkillData>();
+				skillsCached = new List<Skill.SkillData>();
 
 				if (skills != null)
 				{
 					for (int i = 0; i < skills.Count; i++)
 					{
-						SkillData l_data = new SkillData();
+						Skill.SkillData l_data = new Skill.SkillData();
 
 						l_data.ParseData(skills[i], level);
 						skillsCached.Add(l_data);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataManager ;
 using UnityEngine.UI;
 using DG.Tweening;
 using Hero;

@@ -1,4 +1,3 @@
-using DEvent;
 using Gameplay;
 using System.Collections;
 using UI;

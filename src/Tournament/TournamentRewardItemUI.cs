@@ -1,6 +1,5 @@
 using Data;
 using System.Collections.Generic;
-using Tournament.Data;
 using UI;
 using UnityEngine;
 using UnityEngine.Assertions;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Tournament.Data;
 using UI;
 using UnityEngine;
 using TournamentConfig = Data.TournamentConfig;

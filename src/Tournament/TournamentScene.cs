@@ -1,23 +1,18 @@
-using ANIMATION;
-using BaseCustomDialog;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Comment;
 using Data;
-using DEvent;
 using Gameplay;
 using Newtonsoft.Json;
 using SimpleJSON;
 using SocialTD2;
 using System;
 using System.Collections.Generic;
-using Tournament.Data;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Tournament
 {
-    using LocalData = Data.LocalData;
     using TournamentConfig = Data.TournamentConfig;
 
     /// <summary>

@@ -61,7 +61,7 @@ namespace Unit
                     // The swing angle goes to the animator, aimed at where the enemy will be in
                     // 0.8 seconds rather than where it is now.
                     var futurePos = t.GetFuturePosition(0.8f);
-                    var dy = futurePos - (Vector2)myTransform.position;
+                    var dy = (Vector2)futurePos - (Vector2)myTransform.position;
                     float angle = Mathf.Atan2(dy.y, dy.x) * Mathf.Rad2Deg;
                     myAnim.SetFloat(Animator.StringToHash("angle"), angle);
                     myAnim.SetTrigger(Animator.StringToHash("attack"));

@@ -110,7 +110,7 @@ namespace Unit
                 tempTarget = target;
                 BaseEnemy b = (BaseEnemy)tempTarget;
                 var futurePos = b.GetFuturePosition(0.8f);
-                var dy = futurePos - (Vector2)myTransform.position;
+                var dy = (Vector2)futurePos - (Vector2)myTransform.position;
                 float angle = Mathf.Atan2(dy.y, dy.x) * Mathf.Rad2Deg;
                 myAnim.SetFloat(Animator.StringToHash("angle"), angle);
                 myAnim.SetTrigger(Animator.StringToHash("attack"));

@@ -1,0 +1,10 @@
+namespace Data
+{
+    /// <summary>
+    /// The colour lists BaseData holds.
+    /// </summary>
+    public enum ColorType
+    {
+        Salebundle
+    }
+}

@@ -1,0 +1,9 @@
+namespace Data
+{
+    /// <summary>
+    /// Settings of the map comments; none is read yet.
+    /// </summary>
+    public class ConfigComment
+    {
+    }
+}
