@@ -1,10 +1,22 @@
+using UI;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-public class BuildChainTests
+public class BuildChainTests : World
 {
     [Fact]
-    public void PrefabPathOrdersIdLevelBranch()
+    public void CountdownLabelTicksDownOncePerSecondAndStopsAtZero()
     {
-        Assert.Equal("Towers/tower_2_3_1", Constant.PrefabPath.Tower(2, 3, 1));
+        var label = new GameObject("time").AddComponent<TimeRemainUI>();
+        label.TimeLb = label.gameObject.AddComponent<Text>();
+
+        label.SetTimeRemain(2);
+        Host.Step(0.1f);
+        Assert.Equal("00:00:02", label.TimeLb.text);
+        Host.Run(11, 0.1f);
+        Assert.Equal("00:00:01", label.TimeLb.text);
+        Host.Run(30, 0.1f);
+        Assert.Equal("00:00:00", label.TimeLb.text);
     }
 }

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UI;
+using RPGCaro.Constant;
 
 namespace Shop
 {

@@ -9,7 +9,7 @@ namespace Skill
 		protected SkillData data;
 		public BaseEnemy enemy;
 		public bool isReady;
-		public SKILL_TYPE skillType;
+		public BaseSkill.TYPE skillType;
 
 		public virtual void SetData(SkillData data)
 		{

@@ -10,7 +10,7 @@ namespace Skill
 	/// </summary>
 	public class BaseSkillHero : MonoBehaviour 
 	{
-		public TypeAutoSkill myType;
+		public BaseSkill.TYPE myType;
 		public BaseHero myHero;
 		[HideInInspector]
 		public List<BaseUnit> victim = new List<BaseUnit>();

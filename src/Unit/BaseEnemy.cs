@@ -150,7 +150,7 @@ namespace Unit
 			for (int i = 0; i < skills.Count; i++)
 			{
 				BaseSkillEnemy skill = skills[i];
-				if (skills[i].skillType == SKILL_TYPE.ACTIVE && skills[i].CheckCondition())
+				if (skills[i].skillType == BaseSkill.TYPE.ACTIVE && skills[i].CheckCondition())
 				{
 					return skills[i];
 				}

@@ -348,7 +348,7 @@ namespace Unit
         public virtual bool CheckSkillCondition(int id)
         {
             //Passive skill
-            if (myOwnSkill[id].skill.myType == SkillType.PASSIVE)
+            if (myOwnSkill[id].skill.myType == Skill.BaseSkill.TYPE.PASSIVE)
                 return false;
 
             //Not leveled

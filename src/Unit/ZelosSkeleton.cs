@@ -368,7 +368,7 @@ namespace Unit
 
         public virtual bool CheckSkillCondition (int id)
         {
-            if(myOwnSkill[id].skill.myType == SKILL_TYPE.MANUAL) return false;
+            if(myOwnSkill[id].skill.myType == BaseSkill.TYPE.MANUAL) return false;
             if(myOwnSkill[id].level < 0) return false;
             if(!myOwnSkill[id].isReady) return false;
             // For id 3, the heal in slot 0 is used only once missing health is at least the heal

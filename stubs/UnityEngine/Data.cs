@@ -177,16 +177,30 @@ namespace UnityEngine
     {
         static readonly string[] textExtensions = { ".txt", ".csv", ".json", ".bytes" };
         static readonly Type[] artTypes = { typeof(Sprite), typeof(Texture), typeof(AudioClip), typeof(Material), typeof(RuntimeAnimatorController) };
-        static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Object> added = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        public static string Root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+        // Setting it forgets what was loaded from the old folder.
+        public static string Root
+        {
+            get => root;
+            set
+            {
+                lock (loaded)
+                {
+                    root = value;
+                    loaded.Clear();
+                }
+            }
+        }
 
         // Lets the host supply an asset that has no file here (e.g. a prefab built in code). A GameObject becomes a
         // dormant prefab, as an asset is: Instantiate makes live copies of it.
         public static void Add(string path, Object asset)
         {
             if (asset is GameObject go) go.prefab = true;
-            lock (assets) assets[path] = asset;
+            lock (loaded) added[path] = asset;
         }
 
         public static Object Load(string path) => Load(path, typeof(Object));
@@ -194,25 +208,23 @@ namespace UnityEngine
 
         static Object Load(string path, Type type)
         {
-            lock (assets)
+            lock (loaded)
             {
-                string key = type.Name + ":" + path;
-                if (assets.TryGetValue(path, out Object found) || assets.TryGetValue(key, out found))
+                if (added.TryGetValue(path, out Object found))
                 {
                     if (type.IsInstanceOfType(found)) return found;
                     if (found is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
                 }
-                if (type == typeof(Object) || type == typeof(TextAsset))
+                bool text = type == typeof(Object) || type == typeof(TextAsset);
+                string key = (text ? "TextAsset" : type.Name) + ":" + path;
+                if (loaded.TryGetValue(key, out found)) return found;
+                if (text)
                 {
                     foreach (string ext in textExtensions)
                     {
-                        string file = Path.Combine(Root, path + ext);
+                        string file = Path.Combine(root, path + ext);
                         if (File.Exists(file))
-                        {
-                            var text = new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
-                            assets[path] = text;
-                            return text;
-                        }
+                            return loaded[key] = new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
                     }
                     return null;
                 }
@@ -221,8 +233,7 @@ namespace UnityEngine
                     if (!art.IsAssignableFrom(type)) continue;
                     var blank = (Object)Activator.CreateInstance(type == typeof(Texture) ? typeof(Texture2D) : type);
                     blank.name = Path.GetFileName(path);
-                    assets[key] = blank;
-                    return blank;
+                    return loaded[key] = blank;
                 }
                 return null;
             }
