@@ -264,7 +264,7 @@ public class CameraController : MonoBehaviour
         bottomLimit = bottomBound + myCamera.orthographicSize;
         leftLimit = leftBound + myCamera.orthographicSize * screenRatio;
         rightLimit = rightBound - myCamera.orthographicSize * screenRatio;
-        SingletonMonoBehaviour<UIManager>.Instance.CloseCurrentUI(false);
+        SingletonMonoBehaviour<UIManager>.Instance.CloseCurrentUI(true);
     }
 
     public void EventOnTap(Vector3 position)

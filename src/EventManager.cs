@@ -290,11 +290,11 @@ public class EventManager
 
     public static void LanguageChange()
     {
+        GlobalFunction.ClearCacheLocalize();
         if (EventManager.OnLanguageChange != null)
         {
             EventManager.OnLanguageChange();
         }
-        GlobalFunction.ClearCacheLocalize();
     }
 
     public static void RestoreData()

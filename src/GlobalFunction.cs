@@ -6,10 +6,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Constant;
-using Security;
 using Data;
 using I2.Loc;
-using TweenAnimation;
 using UI;
 using Shop;
 using Vector3 = UnityEngine.Vector3;
@@ -457,7 +455,7 @@ public class GlobalFunction
         }
         else if (data.ItemType == ItemType.Crystal)
         {
-            itemName = GlobalFunction.GetText("crystal") + data.Id;
+            itemName = GlobalFunction.GetText("crystal");
         }
         itemName = itemName + " x" + data.Quantity;
         return itemName;

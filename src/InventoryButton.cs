@@ -131,7 +131,7 @@ public class InventoryButton : MonoBehaviour , UIGameplay
 
     void ShowNumberItem ()
     {
-        if (GameData.Instance.playType == Data.PlayType.Adventure)
+        if (GameData.Instance.playType == PlayType.Campaign)
         {
             // Adventure play shows no counter, but the count still limits uses.
             ItemLb.text = string.Empty;

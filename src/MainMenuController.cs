@@ -314,6 +314,8 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 			// Normal and hard variants share one skill list instance, so changes to it apply to
 			// both difficulties.
 			baseEnemyData2.SetSkills(list4);
+			ReadEnemyNameLocalize(baseEnemyData, i);
+			ReadEnemyNameLocalize(baseEnemyData2, i);
 			list2.Add(baseEnemyData);
 			list3.Add(baseEnemyData2);
 		}

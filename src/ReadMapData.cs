@@ -1,6 +1,7 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using Data;
 using Gameplay;
+using GameData = Gameplay.GameData;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -170,6 +171,7 @@ public class ReadMapData : Singleton<ReadMapData>
 					list2[j] = new TournamentWaveItem(num, list2[j].no, list2[j].time, list2[j].id, list2[j].gate, num2);
 				}
 				tournamentWaveData[num] = new List<TournamentWaveItem>(list2);
+				list2.Clear();
 				// Advances past the copied wave, so a following normal row with wave equal to this
 				// value keeps appending to a fresh list.
 				num++;

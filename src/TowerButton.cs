@@ -81,6 +81,7 @@ public class TowerButton : MonoBehaviour {
 	public void Init(Unit.BaseTower tower, TowerOption.ACTION action) {
 		isConfirm = false;
 		isLock = false;
+		notEnough = false;
 		
 		myAction = action;
 		cost.color = Color.yellow;

@@ -117,12 +117,12 @@ public class TowerOption : MonoBehaviour, Gameplay.UIGameplay {
 				// Buttons 0 and 4 map to the first upgrade branch and button 1 to the second,
 				// matching the slots used in CallOptionAtPoint.
 				if(t.id == 0 || t.id == 4) {
-					EventManager.OnNewTowerBuilt(tpc.myTower.nextLevelTower[0]);
 					tpc.myTower.OnUpgrade(0);
+					EventManager.OnNewTowerBuilt(tpc.myTower);
 				}
 				else {
-					EventManager.OnNewTowerBuilt(tpc.myTower.nextLevelTower[1]);
 					tpc.myTower.OnUpgrade(1);
+					EventManager.OnNewTowerBuilt(tpc.myTower);
 				}
 
 

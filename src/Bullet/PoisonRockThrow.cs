@@ -32,7 +32,7 @@ public class PoisonRockThrow : RockThrow
 			else
 			{
 				// Units other than the aimed target take 60% of the damage.
-				unit.EventGetAttacked( damage * 0.6f, BaseUnit.DAMAGE_TYPE.PHYSIC, BaseUnit.ATTACK_TYPE.AOE, shooter, target );
+				unit.EventGetAttacked( damage * 0.6f, BaseUnit.DAMAGE_TYPE.PHYSIC, BaseUnit.ATTACK_TYPE.AOE, shooter, unit );
 			}
 	
 			// Poison only goes on survivors; a killed non-boss unit instead plays the exploding

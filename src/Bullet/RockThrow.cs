@@ -62,7 +62,7 @@ public class RockThrow : BaseBullet
 			}
 			else
 			{
-				unit.EventGetAttacked( damage * 0.6f, BaseUnit.DAMAGE_TYPE.PHYSIC, BaseUnit.ATTACK_TYPE.AOE, shooter, target );
+				unit.EventGetAttacked( damage * 0.6f, BaseUnit.DAMAGE_TYPE.PHYSIC, BaseUnit.ATTACK_TYPE.AOE, shooter, unit );
 			}
 	
 			if ( unit.isDead && !unit.myType.Contains( BaseUnit.UNIT_TYPE.BOSS ) )

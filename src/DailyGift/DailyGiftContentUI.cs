@@ -36,7 +36,7 @@ namespace DailyGift
             if (data == null) return;
             
             
-            if(GiftsUI != null || GiftsUI.Count >= data.Count) { 
+            if(GiftsUI != null && GiftsUI.Count >= data.Count) { 
                 for (var i = 0; i < GiftsUI.Count; i++)
                 {
                     if (i < data.Count)

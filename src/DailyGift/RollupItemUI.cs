@@ -29,8 +29,6 @@ namespace DailyGift
         public override void Start()
         {
             base.Start();
-            // Read in Start, so SetData called before Start shows the day label without this text.
-            day = GlobalFunction.GetText("social/day");
         }
 
         public void SetData(DailyGiftLocalData data, int index, Action<bool> OnReceived)
@@ -43,6 +41,7 @@ namespace DailyGift
 
             lbQuantity.text = data.Quantity.ToString();
             // index is zero-based; the label shows it from one.
+            day = GlobalFunction.GetText("social/day");
             lbDay.text = day + " " + (index + 1);
             imgType.sprite = GetSprite((ItemType)data.Type, data.Id);
             canReceive = BaseUser.Instance.Daily.Rollup.CheckCanReceive(index);

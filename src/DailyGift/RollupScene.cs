@@ -37,7 +37,7 @@ namespace DailyGift
             var dateRollUp = BaseUser.Instance.Daily.Rollup.day_rollup;
             // Clamped before division so an out-of-range stored day still selects an existing week
             // tab.
-            dateRollUp = Mathf.Clamp(dateRollUp, 0, Singleton<BaseData>.Instance.config.DailyGiftMaxNumberDay);
+            dateRollUp = Mathf.Clamp(dateRollUp, 0, Singleton<BaseData>.Instance.config.DailyGiftMaxNumberDay - 1);
             // Integer division gives the week tab holding the next day, e.g. 7 with 7-day weeks
             // opens tab 1.
             dateRollUp = dateRollUp / Singleton<BaseData>.Instance.config.DailyGiftWeek;

@@ -498,7 +498,7 @@ namespace Data
                 Log.Warning("[CLOUD] Data could is empty");
             }
             // Runs even when the cloud string is empty.
-            RefreshData();
+            instance.RefreshData();
         }
     }
 }

@@ -251,6 +251,7 @@ namespace Data
             InitMap();
             InitPowerItem();
             InitUpgrade();
+            HeroSkill.InitData();
         }
         /// <summary>
         /// The default is null rather than empty when no save exists.
@@ -805,6 +806,7 @@ namespace Data
 
         public HeroSkin() : base()
         {
+            key = "skin_hero_data";
         }
 
         public void SetData(int idHero, int indexSkin)

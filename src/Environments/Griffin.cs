@@ -105,7 +105,7 @@ namespace Environments
                     {
                         ((BaseRangedEnemy)enemy).myRange.radius = 0;
                     }
-                    for (int i = 0; i < enemy.myEffects.Count; i++)
+                    for (int i = enemy.myEffects.Count - 1; i >= 0; i--)
                     {
                         enemy.myEffects[i].OnGetRemove();
                     }
@@ -182,7 +182,7 @@ namespace Environments
             // Offsetting by minus effectHeadPoint puts the prey's head point at the talons.
             target.myTransform.localPosition = target.effectHeadPoint * -1;
             target.myTransform.localRotation = Quaternion.Euler(0, 0, 0);
-            for (int i = 0; i < target.myEffects.Count; i++)
+            for (int i = target.myEffects.Count - 1; i >= 0; i--)
             {
                 target.myEffects[i].OnGetRemove();
             }

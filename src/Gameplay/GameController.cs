@@ -12,6 +12,7 @@ using Skill;
 using Tutorial;
 using Tournament;
 using Gameplay;
+using GameData = Gameplay.GameData;
 
 
 namespace Gameplay
@@ -239,7 +240,7 @@ public class GameController : SingletonMonoBehaviour<GameController>
                 dataPlay.MaxNumberItem = 1000;
                 if (SingletonMonoBehaviour<LockScene>.Instance.OpenLoadingHero)
                 {
-                    LoadingBar.Instance.ShowLoadingGamePlay();
+                    LoadingBar.Instance.ShowLoadingGamePlay(3f);
                 }
                 else
                 {
@@ -256,7 +257,7 @@ public class GameController : SingletonMonoBehaviour<GameController>
                         dataPlay.MaxNumberItem = TournamentService.Instance.Config.player.max_item_usage;
                         if (SingletonMonoBehaviour<LockScene>.Instance.OpenLoadingHero)
                         {
-                            LoadingBar.Instance.ShowLoadingGamePlay();
+                            LoadingBar.Instance.ShowLoadingGamePlay(3f);
                         }
                         else
                         {

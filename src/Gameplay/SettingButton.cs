@@ -135,8 +135,8 @@ namespace Gameplay
             }
 
             data.callback = (result) => {
-                // A result that matches no enum name picks language value 0.
-                int langType = 0;
+                // A result that matches no enum name keeps the current language.
+                int langType = BaseUser.Instance.SettingData.OnLanguage;
 
                 foreach (LanguageType lang in Enum.GetValues(typeof(LanguageType)))
                 {

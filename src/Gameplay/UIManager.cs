@@ -521,11 +521,11 @@ namespace Gameplay
             return true;
         }
 
-        public void CloseCurrentUI(bool isFree) {
+        public void CloseCurrentUI(bool closeSpawner) {
             if(currentUI != null) {
                 currentUI.Close();
             }
-            if(isFree) {
+            if(closeSpawner) {
                 myUIState = UI_STATE.FREE;
             }
             currentUI = null;

@@ -135,11 +135,11 @@ namespace Hero
             var heroitem = Data.BaseUser.Instance.InfoData.Heros[idHero];
             if (heroitem.Level >= Singleton<Data.BaseData>.Instance.configHero.MaxLevelHero)
             {
-                GlobalFunction.ShowNotifyPopup("popup/notify_maxlevelhero");
+                GlobalFunction.ShowNotifyPopup(GlobalFunction.GetText("popup/notify_maxlevelhero"));
             }
             else if (Data.BaseUser.Instance.InfoData.Heros[idHero].Level >= Singleton<Data.BaseData>.Instance.configHero.MaxLevelHero)
             {
-                GlobalFunction.ShowNotifyPopup("popup/notify_maxlevelhero");
+                GlobalFunction.ShowNotifyPopup(GlobalFunction.GetText("popup/notify_maxlevelhero"));
             }
             else
             {
@@ -206,7 +206,7 @@ namespace Hero
         {
             if (Data.BaseUser.Instance.InfoData.Heros[idHero].Unlock > 0)
             {
-                GlobalFunction.ShowNotifyPopup("popup/notify_exist_unlock_hero");
+                GlobalFunction.ShowNotifyPopup(GlobalFunction.GetText("popup/notify_exist_unlock_hero"));
             }
             else
             {

@@ -159,10 +159,10 @@ namespace LocalData
             var defaultMaxBagRune = Data.BaseData.Instance.config.RuneFirstLimitNumber;
             numberLimitBagCurrent = Mathf.Max(numberLimitBagCurrent - defaultMaxBagRune, 0);
 
-            // Bag slots added past the default, divided by the base cost and rounded; Mathf.Round
-            // rounds halves to even. With base 10 and increment 5, 20 extra slots give -(10 + 2*5)
-            // = -20.
-            int roundNumber = (int)Mathf.Round(numberLimitBagCurrent / (float)ExpandSpent.Quantity);
+            // Bag slots added past the default, divided by the slots per expansion and rounded;
+            // Mathf.Round rounds halves to even. With base 10, increment 5 and 10 slots per
+            // expansion, 20 extra slots give -(10 + 2*5) = -20.
+            int roundNumber = (int)Mathf.Round(numberLimitBagCurrent / (float)ExpandReward.Quantity);
 
             return new RewardItemData()
             {

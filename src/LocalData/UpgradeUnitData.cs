@@ -236,8 +236,7 @@ namespace LocalData
 
         #region upgrade mage tower
         /// <summary>
-        /// Returns the stored value divided by 100 again. Because ParseData already divided by 100,
-        /// a configured 20 gives 0.002 here.
+        /// Returns the stored percent as a fraction, e.g. a configured 20 gives 0.2.
         /// </summary>
         public float GetAttackSpeedPercent(int levelUpgrade)
         {
@@ -283,8 +282,7 @@ namespace LocalData
 
             if (data.ContainsKey("m_atk_spd_bonus"))
             {
-                // Divided by 100 when it is parsed, unlike the other mage fields.
-                atkSpdPercent = float.Parse(data["m_atk_spd_bonus"])/100f;
+                atkSpdPercent = float.Parse(data["m_atk_spd_bonus"]);
             }
 
             if (data.ContainsKey("m_range_bonus"))

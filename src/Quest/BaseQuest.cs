@@ -1,9 +1,6 @@
-using InitScript;
-using Config.Gameplay;
 using System.Collections.Generic;
 using Data;
 using System;
-using Config;
 using LocalData;
 using UnityEngine;
 

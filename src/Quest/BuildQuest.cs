@@ -1,6 +1,4 @@
 using UnityEngine;
-using Config;
-using Config.Gameplay;
 
 namespace Quest
 {
@@ -32,12 +30,12 @@ namespace Quest
 
         void HandleFinishGame(bool isVictory)
         {
-            currentCount = count;
+            currentCount += count;
         }
 
         void HandlePlayerQuitGame()
         {
-            currentCount = count;
+            currentCount += count;
         }
 
         void HandleStartGame()

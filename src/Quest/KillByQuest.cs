@@ -1,10 +1,7 @@
-using InitScript;
 using Data;
 using UnityEngine;
 using System;
 using Unit;
-using Config;
-using Config.Gameplay;
 
 namespace Quest
 {

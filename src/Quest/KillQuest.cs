@@ -1,9 +1,6 @@
-using InitScript;
 using Data;
 using UnityEngine;
 using Unit;
-using Config;
-using Config.Gameplay;
 using System;
 
 namespace Quest
@@ -47,14 +44,17 @@ namespace Quest
         void HandlePlayerQuitGame()
         {
             EventManager.UnitKillAnEnemy -= HandleUnitKillAnEnemy;
-            // The game's kills are added to the quest once, at the end.
-            currentCount += tempCount;
+            // Below order 10 the game's kills are added to the quest once, at the end; order 10 or
+            // higher already shows them live.
+            if (this.order < 10)
+                currentCount += tempCount;
         }
 
         void HandleFinishGame(bool isVictory)
         {
             EventManager.UnitKillAnEnemy -= HandleUnitKillAnEnemy;
-            currentCount += tempCount;
+            if (this.order < 10)
+                currentCount += tempCount;
         }
 
         void HandleUnitKillAnEnemy(Unit.BaseEnemy enemy, Unit.BaseUnit ally)
@@ -63,8 +63,7 @@ namespace Quest
                 tempCount++;
             else if (enemy.id == enemyID)
                 tempCount++;
-            // Order 10 or higher shows live progress by setting the count to this game's kills;
-            // the end-of-game add then counts them again.
+            // Order 10 or higher shows live progress by setting the count to this game's kills.
             if (this.order >= 10)
                 currentCount = tempCount;
         }

@@ -94,12 +94,11 @@ namespace Quest
         }
 
         /// <summary>
-        /// The streak grows on any finished game while the flag is still set, whether or not
-        /// isVictory is true.
+        /// The streak grows on a won game while the flag is still set; any other finish resets it.
         /// </summary>
         private void HandleFinishGame(bool isVictory)
         {
-            if (check)
+            if (check && isVictory)
             {
                 this.currentCount++;
                 BaseUser.Instance.AnalyticData.PassMapHeroNotDeads++;
@@ -337,6 +336,7 @@ namespace Quest
                         {
                             if (achivements[description].unlock == false)
                             {
+                                quest.SetLocalData(questItemData);
                                 quest.Init();
                                 // The description is replaced by the achievement key, since the
                                 // social unlock and increment calls look the achievement up by

@@ -41,7 +41,7 @@ namespace Skill
 		{
 			if (target) {
 				// 10000 damage is meant to kill any target in one hit.
-				target.EventGetAttacked (10000, Unit.BaseUnit.DAMAGE_TYPE.PHYSIC, Unit.BaseUnit.ATTACK_TYPE.MELEE, null, enemy);
+				target.EventGetAttacked (10000, Unit.BaseUnit.DAMAGE_TYPE.PHYSIC, Unit.BaseUnit.ATTACK_TYPE.MELEE, null, target);
 				target = null;
 			}
 		}

@@ -46,9 +46,7 @@ namespace Skill
             {
                 effect.myTransform.position = transform.position;
                 float region = mySkill.region;
-                // This compares this object's scale but writes the effect's scale, so the effect
-                // is only rescaled when this object's scale differs.
-                if (transform.localScale.x != region)
+                if (effect.transform.localScale.x != region)
                 {
                     effect.transform.localScale = new Vector3(region, region, region);
                 }

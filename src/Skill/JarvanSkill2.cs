@@ -25,9 +25,8 @@ namespace Skill
             if (IsReady)
             {
                 float ratio = mySkill.ratio;
-                // Range(0, 100) yields 0 to 99 and the check uses <=, so ratio 0 still triggers 1%
-                // of the time.
-                bool isReady = (UnityEngine.Random.Range(0, 100) <= (ratio)) ? true : false;
+                // Range(0, 100) yields 0 to 99, so ratio is the percent chance.
+                bool isReady = (UnityEngine.Random.Range(0, 100) < (ratio)) ? true : false;
                 if (isReady && target != null && !target.myType.Contains(BaseUnit.UNIT_TYPE.BOSS))
                 {
                     // Flat 100000 DIRECT damage, assumed to exceed any non-boss health.

@@ -47,6 +47,7 @@ namespace Skill
             if(mapEf.ContainsKey(obj))
             {
                 mapEf[obj].OnGetRemove();
+                mapEf.Remove(obj);
             }
         }
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using Quest;
 
 namespace SocialTD2
 {

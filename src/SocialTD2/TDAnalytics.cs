@@ -2,7 +2,7 @@
 
 using Firebase;
 using Firebase.Analytics;
-using SocialTD2.Data;
+using Data;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

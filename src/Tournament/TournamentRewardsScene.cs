@@ -125,8 +125,8 @@ namespace Tournament
                             }
                             if (rate != null)
                             {
-                                // Row 2 adds a leading 0 plus rate[0], and later rows add further
-                                // rate values, so row i reads its band as
+                                // Row 2 adds a leading 0 plus rate[0], and each later row adds
+                                // rate[i-2], so row i reads its band as
                                 // listRate[i]..listRate[i+1].
                                 if (i == 2)
                                 {
@@ -140,11 +140,6 @@ namespace Tournament
                                 else
                                 {
                                     key = (i - 2);
-                                    if (key >= 0 && key < rate.Length)
-                                    {
-                                        listRate.Add(rate[key]);
-                                    }
-                                    key = (i - 1);
                                     if (key >= 0 && key < rate.Length)
                                     {
                                         listRate.Add(rate[key]);

@@ -2,6 +2,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Comment;
 using Data;
 using Gameplay;
+using GameData = Gameplay.GameData;
 using Newtonsoft.Json;
 using SimpleJSON;
 using SocialTD2;
@@ -127,7 +128,7 @@ namespace Tournament
                         // A code still at None after the call is treated as a connection failure.
                         if (DataService.Instance.TournamentVerifyResponseCode == DataService.VerifyResponseCode.None)
                         {
-                            GlobalFunction.ShowNotifyPopup("social/connect_internet");
+                            GlobalFunction.ShowNotifyPopup(GlobalFunction.GetText("social/connect_internet"));
                         }
                         else if (DataService.Instance.TournamentVerifyResponseCode == DataService.VerifyResponseCode.ShouldUpdate)
                         {
@@ -553,7 +554,7 @@ namespace Tournament
                 SSSceneManager.Instance.Close(true);
                 if (LockScene.Instance.OpenLoadingHero)
                 {
-                    LoadingBar.Instance.ShowLoadingGamePlay();
+                    LoadingBar.Instance.ShowLoadingGamePlay(3f);
                 }
                 SSSceneManager.Instance.Screen(Constant.SceneName.Gameplay);
                 SocialManager.Instance.Analytics.StartMap(GameData.Instance.MapId, "endless");

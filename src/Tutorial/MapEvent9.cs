@@ -63,7 +63,7 @@ namespace Tutorial{
 		/// </summary>
 		IEnumerator<float> _BossAppear(){
 			yield return Timing.WaitForSeconds(3f);
-			UIManager.Instance.CloseCurrentUI(false);
+			UIManager.Instance.CloseCurrentUI(true);
 			CameraController.Instance.cameraState = CameraController.CAMERA_STATE.LOCK;
 			UIManager.Instance.mainGraphicRaycaster.gameObject.SetActive(false);
 			// SetUpdate(true) makes the camera tweens run on unscaled time, since timeScale is set
@@ -115,7 +115,7 @@ namespace Tutorial{
 			// bookkeeping still runs.
 			GameController.Instance.activeEnemy = 1;
 			EventManager.OnUnitKillAnEnemy((Unit.BaseEnemy)target,null);
-			UIManager.Instance.CloseCurrentUI(false);
+			UIManager.Instance.CloseCurrentUI(true);
 			CameraController.Instance.cameraState = CameraController.CAMERA_STATE.LOCK;
 			UIManager.Instance.mainGraphicRaycaster.gameObject.SetActive(false);
 			float[] pos = CameraController.Instance.GetBound(4);

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Newtonsoft.Json;
 using SocialTD2;
-using Stores;
 using Tournament;
 using UnityEngine;
 using UnityEngine.UI;

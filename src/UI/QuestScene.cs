@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Data;
-using Config.Gameplay;
-using Ultility;
 using System;
-using Config;
 using Quest;
 using EnhancedUI.EnhancedScroller;
 

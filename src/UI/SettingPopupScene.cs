@@ -24,9 +24,9 @@ namespace UI
 
             curData.callback = (result) =>
             {
-                // Stays 0 when the result matches no enum name, so an unknown string selects the
-                // language whose value is 0.
-                int number = 0;
+                // Stays at the current language when the result matches no enum name, e.g. when
+                // the picker is dismissed with an empty result.
+                int number = Data.BaseUser.Instance.SettingData.OnLanguage;
                 foreach (var val in (Language.LanguageType[])System.Enum.GetValues(typeof(Language.LanguageType)))
                 {
                     if (result.Equals(val.ToString()))

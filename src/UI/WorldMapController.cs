@@ -17,9 +17,7 @@ using Shop;
 using IAPTD2;
 using Firebase.Analytics;
 using SocialTD2;
-using UI.Reward;
 using CodeStage.AntiCheat.ObscuredTypes;
-using M2H;
 
 namespace UI
 {
@@ -918,8 +916,8 @@ namespace UI
             }
 
             // Time.time divided by 3600 gives hours since startup, e.g. 7200 s gives 2.0.
-            timeGame = Time.time / 3600.0f;
             Data.BaseUser.Instance.AnalyticData.AddTimeOnlineGame(Time.time / 3600.0f - timeGame);
+            timeGame = Time.time / 3600.0f;
             Data.BaseUser.Instance.AnalyticData.SaveData();
         }
     }

@@ -2,7 +2,6 @@ using System;
 using Data;
 using DG.Tweening;
 using Gameplay;
-using HeroUpgrade;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;

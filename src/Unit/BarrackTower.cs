@@ -1,7 +1,6 @@
 using DarkTonic.MasterAudio;
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using UIController;
 using UnityEngine;
 
 namespace Unit

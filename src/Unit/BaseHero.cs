@@ -838,7 +838,7 @@ namespace Unit {
 			// must be non-zero.
 			MoveAnimationSpeed = currentMoveSpeed / baseMoveSpeed;
 
-			SetAttackAnimationSpeed (AttackAnimationSpeed);
+			SetAttackAnimationSpeed (1f);
 		}
 
 		// udpate skin hero.

@@ -148,7 +148,7 @@ namespace Unit
 				}
 			} else if (AIState == AI_STATE.ATTACK) {
 				if (canAttack && !isStun && isControl && readyToAttack) {
-					BaseSkillEnemy s = GetSkillActiveReady ();
+					Skill.BaseSkillEnemy s = GetSkillActiveReady ();
 					readyToAttack = false;
 					Invoke ("ReadyToAttack", attackSpeed);
 					// isAnim forces a plain attack while another animation is still flagged as

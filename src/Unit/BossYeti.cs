@@ -38,7 +38,7 @@ namespace Unit
 				}
 			} else if (AIState == AI_STATE.ATTACK) {
 				if (canAttack && !isStun && !isAnim && readyToAttack) {
-					BaseSkillEnemy skill = GetSkillActiveReady ();
+					Skill.BaseSkillEnemy skill = GetSkillActiveReady ();
 					readyToAttack = false;
 					Invoke ("ReadyToAttack", attackSpeed);
 					// Unlike the plain attack, a skill also needs the yeti not to be silenced.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Gameplay;
-using Game.EZObjectPools;
 using DG.Tweening;
 
 namespace Unit

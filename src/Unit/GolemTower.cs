@@ -2,7 +2,6 @@ using DarkTonic.MasterAudio;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using UIController;
 using UnityEngine;
 
 namespace Unit

@@ -1,6 +1,5 @@
 using DarkTonic.MasterAudio;
 using Newtonsoft.Json;
-using UIController;
 using UnityEngine;
 
 namespace Unit

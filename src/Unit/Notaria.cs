@@ -54,15 +54,17 @@ namespace Unit
 					if (!infoAnim.IsName ("move_left")) {
 						myAnim.SetTrigger (ConstantAnim.MOVE);
 					}	
-				} else if (dir > 52 && !infoAnim.IsName ("move_up")) {
-					myAnim.SetTrigger (ConstantAnim.MOVE_UP);
+				} else if (dir > 52) {
+					if (!infoAnim.IsName ("move_up"))
+						myAnim.SetTrigger (ConstantAnim.MOVE_UP);
 				} else if (dir > -52) {
 					myRenderer.flipX = true;
 					if (!infoAnim.IsName ("move_left")) {
 						myAnim.SetTrigger (ConstantAnim.MOVE);
 					}	
-				} else if (dir > -128 && !infoAnim.IsName ("move_down")) {
-					myAnim.SetTrigger (ConstantAnim.MOVE_DOWN);
+				} else if (dir > -128) {
+					if (!infoAnim.IsName ("move_down"))
+						myAnim.SetTrigger (ConstantAnim.MOVE_DOWN);
 				} else {
 					myRenderer.flipX = false;
 					if (!infoAnim.IsName ("move_left")) {
