@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using TowerType = MainMenuController.TowerType;
 
 namespace Data
 {
@@ -232,16 +233,5 @@ namespace Data
 
         [JsonIgnore]
         public List<int> others = new List<int>();
-    }
-
-    /// <summary>
-    /// The tower kinds the battle reports.
-    /// </summary>
-    public enum TowerType
-    {
-        Archer,
-        Barrack,
-        Mage,
-        Golem
     }
 }

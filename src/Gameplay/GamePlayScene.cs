@@ -5,6 +5,7 @@ using Data;
 using System.Collections.Generic;
 using SocialTD2;
 using Gameplay;
+using TowerType = MainMenuController.TowerType;
 
 
 namespace Gameplay
