@@ -120,6 +120,8 @@ namespace Data
             // an update notification.
             Gem = BaseData.Instance.config.GemFirstInitNumber;
             RuneKeyNumber = BaseData.Instance.config.RuneKeyFirstInitNumber;
+            // A new save has had its first rune key grant.
+            isInitRuneKey = true;
         }
 
         public bool CheckCanBuyItem(BaseItem data)

@@ -194,7 +194,7 @@ namespace Tournament
 
                 if (data == null)
                 {
-                    var userInfo = Singleton<Data.BaseUser>.Instance.UserInfoData;
+                    var userInfo = Data.BaseUser.Instance.UserInfoData;
                     //Call api to get top group
                     Singleton<TournamentService>.Instance.GetRanking(this.index, result =>
                     {
@@ -348,7 +348,7 @@ namespace Tournament
                 return;
             }
 
-            UserInfo userInfo = Singleton<Data.BaseUser>.Instance.UserInfoData;
+            UserInfo userInfo = Data.BaseUser.Instance.UserInfoData;
             TournamentData.TournamentPlayerData playerData = Singleton<TournamentService>.Instance.Data.PlayerData;
             TournamentItem modelPlayerData = null;
 
@@ -413,7 +413,7 @@ namespace Tournament
                 return;
             }
 
-            UserInfo userInfo = Singleton<Data.BaseUser>.Instance.UserInfoData;
+            UserInfo userInfo = Data.BaseUser.Instance.UserInfoData;
             TournamentItem modelPlayerData = null;
 
             int index = groupIndex;
@@ -447,7 +447,7 @@ namespace Tournament
                 return;
             }
 
-            UserInfo userInfo = Singleton<Data.BaseUser>.Instance.UserInfoData;
+            UserInfo userInfo = Data.BaseUser.Instance.UserInfoData;
             TournamentData.TournamentPlayerData playerData = Singleton<TournamentService>.Instance.Data.PlayerData;
             TournamentGrandItem modelPlayerData = null;
             int index = grandseasonIndex;

@@ -45,7 +45,7 @@ namespace Tournament
 
         public void Init(bool isActive)
         {
-            info = Singleton<BaseUser>.Instance.UserInfoData;
+            info = BaseUser.Instance.UserInfoData;
             GameObject go = GameObject.FindGameObjectWithTag("TournamentScore");
             if (go)
             {
