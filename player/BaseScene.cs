@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using GameServer;
 using Quest;
@@ -23,8 +22,6 @@ public static class BaseScene
     const float FrameTime = 1f / 30f;
 
     static readonly Stopwatch clock = new Stopwatch();
-    static readonly HashSet<SSController> made = new HashSet<SSController>();
-    static HashSet<SSController> shown = new HashSet<SSController>();
     static long frame;
     static bool tapped;
 
@@ -50,8 +47,8 @@ public static class BaseScene
             Server.Start();
             Server.SetTournamentConfig(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "tournament_config.json")));
         }
-        made.Clear();
-        shown.Clear();
+        SSSceneManager.Opening -= OnSceneOpening;
+        SSSceneManager.Opening += OnSceneOpening;
         tapped = false;
         ReachedWorldMap = false;
         frame = 0;
@@ -171,38 +168,11 @@ public static class BaseScene
         }
     }
 
-    // Runs one frame, paced to 30 frames a second of real time (the server's answers arrive in real time), and shows
-    // what opened in it.
+    // Runs one frame, paced to 30 frames a second of real time (the server's answers arrive in real time).
     public static void Step()
     {
         Host.Step(FrameTime);
         frame++;
-        // A scene opened this frame was made, or shown again; one can be opened and hidden within the same frame (the
-        // world map hands a new player straight to the first battle), so the kept, inactive scenes are looked at too.
-        var active = new HashSet<SSController>();
-        foreach (var scene in Scenes())
-        {
-            bool isNew = made.Add(scene);
-            if (scene.gameObject.activeSelf)
-            {
-                active.Add(scene);
-            }
-            if (!isNew && !(scene.gameObject.activeSelf && !shown.Contains(scene)))
-            {
-                continue;
-            }
-            Console.WriteLine("[frame " + frame + "] scene " + scene.gameObject.name + " (" + scene.GetType().Name + ")");
-            if (scene is MainMenuScene menu)
-            {
-                // The news text the scene holds.
-                menu.text = Table("news/news");
-            }
-            if (scene is WorldMapController)
-            {
-                ReachedWorldMap = true;
-            }
-        }
-        shown = active;
         PressPlayWhenReady();
         long wait = (long)(frame * FrameTime * 1000) - clock.ElapsedMilliseconds;
         if (wait > 0)
@@ -211,22 +181,17 @@ public static class BaseScene
         }
     }
 
-    // Every scene, the kept (inactive) ones too, as Unity's Resources.FindObjectsOfTypeAll finds them: the engine
-    // stand-in has no such call, and keeps its objects in Host.objects.
-    static readonly FieldInfo hostObjects = typeof(Host).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static);
-
-    static List<SSController> Scenes()
+    // What the scene files hold beyond blank placeholders: MainMenu's news text.
+    static void OnSceneOpening(SSController scene)
     {
-        var scenes = new List<SSController>();
-        foreach (GameObject go in ((List<GameObject>)hostObjects.GetValue(null)).ToArray())
+        if (scene is MainMenuScene menu)
         {
-            var scene = go != null && go.transform.parent == null ? go.GetComponent<SSController>() : null;
-            if (scene != null)
-            {
-                scenes.Add(scene);
-            }
+            menu.text = Table("news/news");
         }
-        return scenes;
+        if (scene is WorldMapController)
+        {
+            ReachedWorldMap = true;
+        }
     }
 
     // The user's one tap: the main menu shows its Play button (readyGo) once the data is read.

@@ -16,6 +16,9 @@ public class SSSceneManager : MonoBehaviour
     // Scene names whose controller class is named otherwise, set by the host.
     public static readonly Dictionary<string, Type> SceneTypes = new Dictionary<string, Type>();
 
+    // Told of each scene as it opens, before it wakes: the host sets there what the absent scene file would hold.
+    public static event Action<SSController> Opening;
+
     public string m_FirstSceneName;
     public string m_HomeSceneName;
     public string m_LoadingSceneName = "LoadingScene";
@@ -253,6 +256,8 @@ public class SSSceneManager : MonoBehaviour
         popups.Remove(scene);
         stack.Add(scene);
         scene.onDeactive = onDeactive;
+        Debug.Log("Scene " + sceneName + " opens (" + scene.GetType().Name + ")");
+        Opening?.Invoke(scene);
         scene.gameObject.SetActive(true);
         scene.OnSet(data);
         scene.OnShow();
