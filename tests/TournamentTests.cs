@@ -117,6 +117,8 @@ public class TournamentTests : SocialWorld
         Frames(5);
         SSSceneManager.Instance.GoHome();
         Frames(2);
+        // What the battle's GameController does as it ends, since this blank battle scene holds none.
+        Gameplay.GameData.Reset();
     }
 
     // The start spends one energy (of 5) by the server's count, and the battle's score (35) reaches the season ranking.

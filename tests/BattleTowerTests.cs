@@ -1,0 +1,80 @@
+using Gameplay;
+using Unit;
+using UnityEngine;
+using Xunit;
+using GameData = Gameplay.GameData;
+
+/// <summary>
+/// Towers (issue 6): the ring at a tower point builds, upgrades and sells at the tables' prices (towers/archer.csv:
+/// level 0 costs 70, level 1 costs 110 and sells for 126, level 2 costs 160 or 230 by branch) and refuses what the
+/// player cannot pay.
+/// </summary>
+public class BattleTowerTests : World
+{
+    static TowerButton Button(int i) => TowerOption.Instance.myButton[i];
+
+    // Tap the point (or its tower), then the ring button twice: the first shows it, the second confirms.
+    static void Choose(TowerPointController point, int button)
+    {
+        point.OnPressed();
+        Button(button).PressButton();
+        Button(button).PressButton();
+    }
+
+    static int Gold => GameData.Instance.Gold;
+
+    [Fact]
+    public void BuildingUpgradingAndSellingATowerChangesGoldByTheTablePrices()
+    {
+        BattleStage.Open(dataDir);
+        var point = BattleStage.Points[0];
+
+        Choose(point, 0);
+        Assert.Equal(0, point.myTower.level);
+        Assert.Equal(250 - 70, Gold);
+
+        Choose(point, 4);
+        Assert.Equal(1, point.myTower.level);
+        Assert.Equal(180 - 110, Gold);
+
+        // 70 gold pays neither level-2 branch: the ring refuses both.
+        Choose(point, 0);
+        Choose(point, 1);
+        Assert.Equal(1, point.myTower.level);
+        Assert.Equal(70, Gold);
+
+        Choose(point, 5);
+        Assert.Null(point.myTower);
+        Assert.Equal(70 + 126, Gold);
+        Assert.Equal("196", UIManager.Instance.textGold.text);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void ASkillThePlayerCanPayIsBoughtFromASlotThatWasGreyedForAnUpgrade()
+    {
+        BattleStage.Open(dataDir);
+        GameData.Instance.Gold = 1000;
+        var top = BattleStage.Points[0];
+        var second = BattleStage.Points[1];
+        Choose(top, 0);
+        Choose(top, 4);
+        Choose(top, 0);
+        Choose(second, 0);
+        Choose(second, 4);
+        Assert.Equal(2, top.myTower.level);
+        Assert.Equal(1000 - 70 - 110 - 160 - 70 - 110, Gold);
+
+        // 155 gold: slot 0 is greyed for the 160-gold upgrade at the second point, and the first skill of the top
+        // tower costs 150 (archer/combo_shot.csv).
+        GameData.Instance.Gold = 155;
+        second.OnPressed();
+        top.OnPressed();
+        Button(0).PressButton();
+        Button(0).PressButton();
+
+        Assert.Equal(0, top.myTower.mySkills[0].level);
+        Assert.Equal(5, Gold);
+        Assert.Empty(Host.Exceptions);
+    }
+}
