@@ -249,9 +249,6 @@ public class SocialTests : SocialWorld
         Boot();
         var scene = OpenFacebook();
         float gems = Gems;
-        // The first opening throws (reported): the scene manager stand-in shows a new scene before its Start, which reads
-        // the data that OnShow's reward check uses.
-        int exceptions = Host.Exceptions.Count;
 
         scene.OnClickLikeButton();
         LeaveAndReturn();
@@ -269,7 +266,7 @@ public class SocialTests : SocialWorld
         scene.OnClickJoinGroupButton();
         LeaveAndReturn();
         Assert.Equal(gems + 40, Gems);
-        Assert.Equal(exceptions, Host.Exceptions.Count);
+        Assert.Empty(Host.Exceptions);
     }
 
     // A share is paid at once, by the table's tiers for the day's shares (5, 5, 10), up to the row's daily limit of 3.

@@ -1,6 +1,7 @@
 // Stand-in for the SS scene manager asset (SSController, SSCallBackDelegate), in the customised form the game calls:
 // the controller on the root of each scene. SSSceneManager calls OnSet(data) then OnShow when it shows the scene, and
-// OnHide before the scene goes; Awake, Start, OnEnable and OnDisable come from the frame loop as for any MonoBehaviour.
+// OnHide before the scene goes; Awake, Start, OnEnable and OnDisable come from the frame loop as for any MonoBehaviour
+// (a scene's Start runs as it is made, before OnSet, as after a scene load).
 using UnityEngine;
 
 public delegate void SSCallBackDelegate(SSController ctrl);

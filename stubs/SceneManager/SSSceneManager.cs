@@ -259,6 +259,7 @@ public class SSSceneManager : MonoBehaviour
         Debug.Log("Scene " + sceneName + " opens (" + scene.GetType().Name + ")");
         Opening?.Invoke(scene);
         scene.gameObject.SetActive(true);
+        Host.StartNow(scene.gameObject);
         scene.OnSet(data);
         scene.OnShow();
         onActive?.Invoke(scene);

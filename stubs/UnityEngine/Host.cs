@@ -88,6 +88,18 @@ namespace UnityEngine
             }
         }
 
+        // Runs now the pending Start of the behaviours under root, as if the frame that loaded it had passed (a loaded
+        // scene's objects have started before the scene manager hands the scene its data).
+        public static void StartNow(GameObject root)
+        {
+            foreach (var b in pendingStart.ToArray())
+                if (!b.started && b.enabledState && !b.destroyed && b.transform.IsChildOf(root.transform))
+                {
+                    pendingStart.Remove(b);
+                    b.DoStart();
+                }
+        }
+
         internal static void ScheduleDestroy(Object target, float t) => destroys.Add((target, Time.time + t));
 
         static void RunDestroys()
