@@ -28,8 +28,6 @@ public static class BattleStage
     // Starts as a new process on a fresh save: the menu's Play leads the first launch straight into map 0's battle.
     public static void Open(string dataDir)
     {
-        Singleton<BaseData>.Reset();
-        BaseUser.Instance.InsertData(new BaseUser());
         BaseScene.Create(dataDir);
         SSSceneManager.SceneTypes[Constant.SceneName.Gameplay] = typeof(Scene);
         AddPrefabs();

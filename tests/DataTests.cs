@@ -17,9 +17,7 @@ public class DataTests : World
     // folder, run until the main menu has read the data (MainMenuController.Init and the save, in one frame).
     void Boot(string folder = null)
     {
-        Host.Reset();
-        Singleton<BaseData>.Reset();
-        BaseUser.Instance.InsertData(new BaseUser());
+        NewProcess();
         BaseScene.Create(folder ?? dataDir);
         for (int i = 0; i < 300 && BaseData.Instance.GetNumberFromMap(LocalDataType.Hero) == 0; i++)
         {

@@ -32,32 +32,8 @@ public static class ScreenGiftsBoot
     {
         Boot(dataDir, setUp);
         SSSceneManager.Instance.Close();
-        Steps(2);
+        World.Steps(2);
         return Assert.IsType<WorldMapController>(UnityEngine.Object.FindObjectOfType<WorldMapController>());
-    }
-
-    public static void Steps(int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            BaseScene.Step();
-        }
-    }
-
-    // A component with its own references filled, as a scene file or prefab holds it; without a parent it stays
-    // inactive, as a prefab.
-    public static T Part<T>(Transform parent = null) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        if (parent != null)
-        {
-            go.transform.SetParent(parent, false);
-        }
-        var c = go.AddComponent<T>();
-        SceneFiller.Fill(c);
-        go.SetActive(parent != null);
-        return c;
     }
 }
 
@@ -101,8 +77,8 @@ public class ScreenGiftsTests : World
         map.OnClickBtnQuestScene();
         var scene = UnityEngine.Object.FindObjectOfType<QuestScene>();
         // The scene file's row prefab, and its claim button's wiring.
-        scene.cellview = ScreenGiftsBoot.Part<QuestItemUI>();
-        ScreenGiftsBoot.Steps(1);
+        scene.cellview = Part<QuestItemUI>();
+        Steps(1);
         // Claimable quests come first.
         var row = scene.scroller.GetComponentsInChildren<QuestItemUI>().Single(r => r.dataIndex == 0);
         Assert.Equal("20/20", row.lbCount.text);
@@ -119,8 +95,8 @@ public class ScreenGiftsTests : World
     // The daily gift screen's week panel as its scene file holds it: seven day cells, listening to the tab bar.
     static DailyGiftContentUI WeekPanel(RollupScene scene)
     {
-        var week = ScreenGiftsBoot.Part<DailyGiftContentUI>(scene.transform);
-        week.GiftsUI = Enumerable.Range(0, 7).Select(i => ScreenGiftsBoot.Part<RollupItemUI>(week.transform)).ToList();
+        var week = Part<DailyGiftContentUI>(scene.transform);
+        week.GiftsUI = Enumerable.Range(0, 7).Select(i => Part<RollupItemUI>(week.transform)).ToList();
         scene.tabbar.listeners.Add(week.gameObject);
         return week;
     }
@@ -131,7 +107,7 @@ public class ScreenGiftsTests : World
     {
         var week = WeekPanel(ScreenGiftsBoot.Boot(dataDir));
         SSSceneManager.Instance.Close();
-        ScreenGiftsBoot.Steps(2);
+        Steps(2);
         float gems = Gems;
 
         UnityEngine.Object.FindObjectOfType<WorldMapController>().OnClickBtnRollup();
@@ -158,7 +134,7 @@ public class ScreenGiftsTests : World
         scene.tabbar.SetSelected(0);
         week.GiftsUI[6].GetComponent<Button>().OnPointerClick(null);
         SSSceneManager.Instance.Close();
-        ScreenGiftsBoot.Steps(2);
+        Steps(2);
 
         UnityEngine.Object.FindObjectOfType<WorldMapController>().OnClickBtnRollup();
 
@@ -175,7 +151,7 @@ public class ScreenGiftsTests : World
         int videos = BaseUser.Instance.Daily.Ads.NumberRewardVideo;
 
         map.OnClickBtnRewardVideo();
-        ScreenGiftsBoot.Steps(30);
+        Steps(30);
 
         Assert.Equal(gems + 10, Gems);
         Assert.Equal(videos - 1, BaseUser.Instance.Daily.Ads.NumberRewardVideo);

@@ -14,7 +14,7 @@ public class ScreenMenusTests : World
     // A settings panel button of the given kind, pressed.
     static void PressSetting(TypeBtnSetting type)
     {
-        var button = ScreenGiftsBoot.Part<SettingButton>(SSSceneManager.Instance.transform);
+        var button = Part<SettingButton>(SSSceneManager.Instance.transform);
         button.type = type;
         button.GetComponent<Button>().OnPointerClick(null);
     }
@@ -25,12 +25,12 @@ public class ScreenMenusTests : World
     {
         PressSetting(TypeBtnSetting.Language);
         var picker = Object.FindObjectOfType<SelectLanguageScene>();
-        var row = ScreenGiftsBoot.Part<LanguageItemUI>();
-        row.listUI = Enumerable.Range(0, 3).Select(i => ScreenGiftsBoot.Part<LanguageItemItemUI>(row.transform)).ToList();
+        var row = Part<LanguageItemUI>();
+        row.listUI = Enumerable.Range(0, 3).Select(i => Part<LanguageItemItemUI>(row.transform)).ToList();
         picker.SelectLanguagePrefab = row;
         SSSceneManager.Instance.Close();
         PressSetting(TypeBtnSetting.Language);
-        ScreenGiftsBoot.Steps(1);
+        Steps(1);
         return picker;
     }
 
@@ -115,7 +115,7 @@ public class ScreenMenusTests : World
         popup.OnClickBackupBtn();
         BaseUser.Instance.InfoData.AddData(new RewardItemData { Type = (int)ItemType.Gem, Quantity = 25 });
         popup.OnClickRestorBtn();
-        ScreenGiftsBoot.Steps(2);
+        Steps(2);
 
         Assert.Equal(gems, BaseUser.Instance.MoneyData.Gem);
         Assert.Equal(1, BaseUser.Instance.Daily.BackupRestore.number_restore);

@@ -26,8 +26,6 @@ public abstract class ScreenStage : World
 
     protected void Boot()
     {
-        Singleton<BaseData>.Reset();
-        BaseUser.Instance.InsertData(new BaseUser());
         BaseUser.Instance.TutorialData.SetAndSaveSkipMap(0);
         BaseScene.Create(dataDir);
         File<WorldMapFile>("WorldMap");
@@ -55,33 +53,9 @@ public abstract class ScreenStage : World
         SSSceneManager.SceneTypes[sceneName] = typeof(T);
     }
 
-    protected static void Steps(int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            BaseScene.Step();
-        }
-    }
-
     protected static T Find<T>() where T : Component
     {
         return UnityEngine.Object.FindObjectOfType<T>();
-    }
-
-    // A part of a scene file or a prefab: a component with its own references filled; without a parent it stays
-    // inactive, as a prefab.
-    public static T Part<T>(Transform parent = null) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        if (parent != null)
-        {
-            go.transform.SetParent(parent, false);
-        }
-        var c = go.AddComponent<T>();
-        SceneFiller.Fill(c);
-        go.SetActive(parent != null);
-        return c;
     }
 
     // The answer to the yes/no popup on top.

@@ -40,7 +40,7 @@ public abstract class SocialWorld : World
         setUp?.Invoke();
         Until(() => Object.FindObjectOfType<DailyGift.RollupScene>() != null);
         SSSceneManager.Instance.Close();
-        Frames(2);
+        Steps(2);
         map = Object.FindObjectOfType<WorldMapController>();
         Assert.NotNull(map);
         User.token_id = "player-" + Guid.NewGuid().ToString("N");
@@ -53,14 +53,6 @@ public abstract class SocialWorld : World
         var season = JsonConvert.DeserializeObject<TournamentConfig>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "tournament_config.json"))).season;
         long into = (Server.Now - season.tournament_start) % season.duration;
         Server.ClockOffset += season.duration - into + season.duration / 2;
-    }
-
-    protected static void Frames(int frames)
-    {
-        for (int i = 0; i < frames; i++)
-        {
-            BaseScene.Step();
-        }
     }
 
     protected static void Until(Func<bool> done, int frames = 300)
@@ -76,18 +68,6 @@ public abstract class SocialWorld : World
     {
         Until(() => Object.FindObjectOfType<T>() != null);
         return Object.FindObjectOfType<T>();
-    }
-
-    // A component with its own references filled, as a scene file holds it.
-    protected static T Part<T>(Transform parent) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        go.transform.SetParent(parent, false);
-        var c = go.AddComponent<T>();
-        SceneFiller.Fill(c);
-        go.SetActive(true);
-        return c;
     }
 
     // The world map's tournament button with the required map cleared; a player without a name types one into the name
@@ -161,7 +141,7 @@ public class SocialTests : SocialWorld
         Assert.Equal("0", row.LikeLb.text);
         row.OnClickLikeBtn();
         Assert.Equal("1", row.LikeLb.text);
-        Frames(5);
+        Steps(5);
         row.OnClickLikeBtn();
         Assert.Equal(GlobalFunction.GetText("social/liked_comment"), Notice);
         Assert.Equal("1", row.LikeLb.text);
@@ -227,7 +207,7 @@ public class SocialTests : SocialWorld
                 scene.Items.Add(row);
             }
         }
-        Frames(2);
+        Steps(2);
         return scene;
     }
 
@@ -238,7 +218,7 @@ public class SocialTests : SocialWorld
         Host.Pause(true);
         Host.Focus(true);
         Host.Pause(false);
-        Frames(10);
+        Steps(10);
     }
 
     // Liking the page and joining the group take the player out of the game; the reward of each (the table's 20 gems)
@@ -279,7 +259,7 @@ public class SocialTests : SocialWorld
         foreach (int paid in new[] { 5, 5, 10, 0 })
         {
             scene.OnClickShareButton();
-            Frames(2);
+            Steps(2);
             Assert.Equal(gems += paid, Gems);
         }
     }

@@ -1,17 +1,13 @@
-using System;
-using System.IO;
 using Data;
 using LocalData;
-using UnityEngine;
 using Xunit;
 
-public class StartTests
+public class StartTests : World
 {
     // Runs frames of a fresh base scene until the world map has opened.
-    static void Start(string saveFolder)
+    void Start()
     {
-        Host.Reset();
-        BaseScene.Create(saveFolder);
+        BaseScene.Create(dataDir);
         for (int i = 0; i < 900 && !BaseScene.ReachedWorldMap; i++)
         {
             BaseScene.Step();
@@ -22,26 +18,18 @@ public class StartTests
     [Fact]
     public void StartReachesTheWorldMapAndASecondStartFindsTheSave()
     {
-        string saveFolder = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
-        try
-        {
-            Start(saveFolder);
-            Assert.Equal(5, BaseData.Instance.GetAllLocalData<BaseHeroData>(LocalDataType.Hero).Count);
-            Assert.Equal(5, BaseData.Instance.map_data.Count);
-            Assert.NotEmpty(BaseData.Instance.GetAllLocalData<ArcherTowerData>(LocalDataType.Archer));
-            Assert.NotEmpty(BaseUser.Instance.InfoData.Maps);
-            Money money = BaseUser.Instance.MoneyData;
-            float gems = money.Gem + 77;
-            money.Gem = gems;
-            money.SaveData();
+        Start();
+        Assert.Equal(5, BaseData.Instance.GetAllLocalData<BaseHeroData>(LocalDataType.Hero).Count);
+        Assert.Equal(5, BaseData.Instance.map_data.Count);
+        Assert.NotEmpty(BaseData.Instance.GetAllLocalData<ArcherTowerData>(LocalDataType.Archer));
+        Assert.NotEmpty(BaseUser.Instance.InfoData.Maps);
+        Money money = BaseUser.Instance.MoneyData;
+        float gems = money.Gem + 77;
+        money.Gem = gems;
+        money.SaveData();
 
-            Start(saveFolder);
-            Assert.Equal(gems, BaseUser.Instance.MoneyData.Gem);
-        }
-        finally
-        {
-            Host.Reset();
-            Directory.Delete(saveFolder, true);
-        }
+        NewProcess();
+        Start();
+        Assert.Equal(gems, BaseUser.Instance.MoneyData.Gem);
     }
 }

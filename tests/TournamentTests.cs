@@ -82,7 +82,7 @@ public class TournamentTests : SocialWorld
             var owner = scene.Contents[i].OwnerItem.transform.parent.gameObject;
             scene.tabbarWidget.SetSelected(i);
             Until(() => !owner.activeSelf);
-            Frames(3);
+            Steps(3);
             Assert.Null(Notice);
         }
         Assert.Empty(Host.Exceptions);
@@ -109,14 +109,14 @@ public class TournamentTests : SocialWorld
         enemy.SetActive(false);
         var unit = enemy.AddComponent<Unit.BaseEnemy>();
         EventManager.OnStartGame();
-        Frames(5);
+        Steps(5);
         EventManager.OnUnitKillAnEnemy(unit, null);
         EventManager.OnIsNextWaveCalledEarly(3);
         EventManager.OnUnitKillAnEnemy(unit, null);
         EventManager.OnFinishGame(true);
-        Frames(5);
+        Steps(5);
         SSSceneManager.Instance.GoHome();
-        Frames(2);
+        Steps(2);
         // What the battle's GameController does as it ends, since this blank battle scene holds none.
         Gameplay.GameData.Reset();
     }
