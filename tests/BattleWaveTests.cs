@@ -315,4 +315,27 @@ public class BattleWaveTests : World
         Assert.Equal("254", UIManager.Instance.textGold.text);
         Assert.Empty(Host.Exceptions);
     }
+
+    // Replay from the pause popup makes the battle anew: the old map and its walking enemies go with the old scene.
+    [Fact]
+    public void ReplayFromThePausePopupStartsTheBattleAnew()
+    {
+        BattleStage.Open(dataDir);
+        var oldMap = MapController.Instance;
+        BattleStage.CallWave();
+        BattleStage.Run(3.25f);
+        Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<BaseEnemy>());
+
+        UnityEngine.Object.FindObjectOfType<GamePlayScene>().OnClickPause();
+        UnityEngine.Object.FindObjectOfType<PausePopupScene>().OnClickReplay();
+        for (int i = 0; i < 600 && (MapController.Instance == null || MapController.Instance == oldMap); i++)
+        {
+            BaseScene.Step();
+        }
+        BattleStage.Run(5f);
+        Assert.True(oldMap == null);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<BaseEnemy>());
+        Assert.Equal(20, (int)GameData.Instance.CurrentHealth);
+        Assert.Empty(Host.Exceptions);
+    }
 }

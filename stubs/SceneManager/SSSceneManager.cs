@@ -2,12 +2,15 @@
 // loaded: opening a scene makes its controller (the SSController subclass named as the scene, or SceneTypes[name]; a
 // plain SSController when there is none) on a new GameObject of that name, with the scene's references filled by
 // SceneFiller. Screens form one stack and popups another above it; a scene once made is kept, inactive, for its next
-// opening until it is destroyed. A call made while another is under way (from a callback) runs when that one is done.
+// opening until it is destroyed; what the game makes at the root while a screen is on top belongs to that screen's
+// engine scene and is destroyed with it. A call made while another is under way (from a callback) runs when that one is
+// done.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class SSSceneManager : MonoBehaviour
 {
@@ -24,6 +27,8 @@ public class SSSceneManager : MonoBehaviour
     public string m_LoadingSceneName = "LoadingScene";
 
     readonly Dictionary<string, SSController> scenes = new Dictionary<string, SSController>();
+    // The engine scene of each scene: what the game makes at the root while a screen is on top goes with that screen.
+    readonly Dictionary<SSController, Scene> loaded = new Dictionary<SSController, Scene>();
     readonly List<SSController> screens = new List<SSController>();
     readonly List<SSController> popups = new List<SSController>();
     readonly Queue<Action> pending = new Queue<Action>();
@@ -92,6 +97,7 @@ public class SSSceneManager : MonoBehaviour
             {
                 Close(Pop(screens), true);
                 var top = screens[screens.Count - 1];
+                SceneManager.SetActiveScene(loaded[top]);
                 top.gameObject.SetActive(true);
                 top.OnShow();
             }
@@ -116,7 +122,8 @@ public class SSSceneManager : MonoBehaviour
             var old = Pop(screens);
             Hide(old);
             scenes.Remove(old.sceneName);
-            DestroyImmediate(old.gameObject);
+            foreach (var go in Unload(old))
+                DestroyImmediate(go);
             Open(screens, old.sceneName, data, null, old.onDeactive);
         });
     }
@@ -135,7 +142,8 @@ public class SSSceneManager : MonoBehaviour
                 continue;
             scenes.Remove(name);
             if (scene != null)
-                Destroy(scene.gameObject);
+                foreach (var go in Unload(scene))
+                    Destroy(go);
         }
     }
 
@@ -257,6 +265,8 @@ public class SSSceneManager : MonoBehaviour
         stack.Add(scene);
         scene.onDeactive = onDeactive;
         Debug.Log("Scene " + sceneName + " opens (" + scene.GetType().Name + ")");
+        if (stack == screens)
+            SceneManager.SetActiveScene(loaded[scene]);
         Opening?.Invoke(scene);
         scene.gameObject.SetActive(true);
         Host.StartNow(scene.gameObject);
@@ -265,13 +275,25 @@ public class SSSceneManager : MonoBehaviour
         onActive?.Invoke(scene);
     }
 
+    // The scene's root objects, which go with it.
+    GameObject[] Unload(SSController scene)
+    {
+        var roots = loaded[scene].GetRootGameObjects();
+        loaded.Remove(scene);
+        return roots;
+    }
+
     SSController Make(string sceneName)
     {
+        var active = SceneManager.GetActiveScene();
+        SceneManager.SetActiveScene(SceneManager.CreateScene(sceneName));
         var go = new GameObject(sceneName);
         go.SetActive(false);
         var scene = (SSController)go.AddComponent(ControllerType(sceneName));
         scene.sceneName = sceneName;
         SceneFiller.Fill(scene);
+        loaded[scene] = SceneManager.GetActiveScene();
+        SceneManager.SetActiveScene(active);
         return scene;
     }
 

@@ -24,6 +24,8 @@ namespace UnityEngine
             }
         }
         internal bool dontDestroyOnLoad;
+        // The scene that was active when it was made (for a root object).
+        internal int sceneHandle = SceneManagement.SceneManager.active.handle;
 
         public Transform transform { get; private set; }
         public string tag { get; set; } = "Untagged";

@@ -168,6 +168,7 @@ namespace UnityEngine
             destroys.Clear();
             lock (posted) posted.Clear();
             Exceptions.Clear();
+            SceneManagement.SceneManager.active = default;
             Time.Reset();
         }
 
