@@ -5,15 +5,14 @@ using UnityEngine;
 /// The battle's pause popup: time stands still while it is open, and its buttons report
 /// Continue, Replay or Quit through PausePopupData.callback.
 /// </summary>
-public class PausePopupScene : SSController
+public class PausePopupScene : BattlePopupScene
 {
-    private PausePopupData data;
     private float timeScale = 1;
 
     public override void OnSet(object data)
     {
         base.OnSet(data);
-        this.data = data as PausePopupData;
+        callback = (data as PausePopupData)?.callback;
         timeScale = Time.timeScale;
         Time.timeScale = 0;
     }
@@ -22,29 +21,5 @@ public class PausePopupScene : SSController
     {
         base.OnHide();
         Time.timeScale = timeScale;
-    }
-
-    public void OnClickContinue()
-    {
-        Report(PopupCallbackType.Continue);
-    }
-
-    public void OnClickReplay()
-    {
-        Report(PopupCallbackType.Replay);
-    }
-
-    public void OnClickQuit()
-    {
-        Report(PopupCallbackType.Quit);
-    }
-
-    private void Report(PopupCallbackType type)
-    {
-        SSSceneManager.Instance.Close();
-        if (data != null && data.callback != null)
-        {
-            data.callback(type);
-        }
     }
 }

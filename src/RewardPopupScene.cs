@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// (a better result only), the heroes' exp and level, and the gems picked up. Its buttons report
 /// Continue, Replay or Quit through RewardGamePlayData.callback.
 /// </summary>
-public class RewardPopupScene : SSController
+public class RewardPopupScene : BattlePopupScene
 {
     public GameObject victoryGo;
     public GameObject loseGo;
@@ -24,6 +24,7 @@ public class RewardPopupScene : SSController
     {
         base.OnSet(data);
         this.data = data as RewardGamePlayData;
+        callback = this.data?.callback;
         if (this.data == null)
         {
             return;
@@ -67,30 +68,6 @@ public class RewardPopupScene : SSController
         if (data.gem != 0)
         {
             info.AddData(new RewardItemData { Type = (int)ItemType.Gem, Quantity = data.gem });
-        }
-    }
-
-    public void OnClickContinue()
-    {
-        Report(PopupCallbackType.Continue);
-    }
-
-    public void OnClickReplay()
-    {
-        Report(PopupCallbackType.Replay);
-    }
-
-    public void OnClickQuit()
-    {
-        Report(PopupCallbackType.Quit);
-    }
-
-    private void Report(PopupCallbackType type)
-    {
-        SSSceneManager.Instance.Close();
-        if (data != null && data.callback != null)
-        {
-            data.callback(type);
         }
     }
 }
