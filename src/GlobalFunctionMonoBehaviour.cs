@@ -1,5 +1,4 @@
 using System;
-using System.Net.NetworkInformation;
 using UnityEngine;
 
 /// <summary>
@@ -8,12 +7,11 @@ using UnityEngine;
 public class GlobalFunctionMonoBehaviour : SingletonMonoBehaviour<GlobalFunctionMonoBehaviour>
 {
     /// <summary>
-    /// Whether the device has a network connection (one that is not loopback), as Unity's reachability
-    /// reports it.
+    /// Whether the device has a network connection, as Unity's reachability reports it.
     /// </summary>
     public bool IsConnect
     {
-        get { return NetworkInterface.GetIsNetworkAvailable(); }
+        get { return Application.internetReachability != NetworkReachability.NotReachable; }
     }
 
     public void SetCurrentTime(TimeManager timeManager, Action<bool> callback)

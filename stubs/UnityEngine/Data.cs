@@ -120,6 +120,16 @@ namespace UnityEngine
 
         // Nothing to open here: the URL is only logged.
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
+
+        // The game's servers are stand-ins on this machine, so the device counts as connected.
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork
     }
 
     public static class Debug
