@@ -58,14 +58,14 @@ namespace Spine.Unity
 
     public class SkeletonUtility : MonoBehaviour
     {
-        readonly List<MonoBehaviour> constraints = new List<MonoBehaviour>();
+        readonly List<SkeletonUtilityConstraint> constraints = new List<SkeletonUtilityConstraint>();
 
-        public void RegisterConstraint(MonoBehaviour constraint)
+        public void RegisterConstraint(SkeletonUtilityConstraint constraint)
         {
             constraints.Add(constraint);
         }
 
-        public void UnregisterConstraint(MonoBehaviour constraint)
+        public void UnregisterConstraint(SkeletonUtilityConstraint constraint)
         {
             constraints.Remove(constraint);
         }
