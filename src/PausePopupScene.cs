@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The battle's pause popup: time stands still while it is open, and its buttons report
-/// Continue, Replay or Quit through PausePopupData.callback.
+/// Continue, Replay or Quit through PausePopupData.callback. Replay and Quit leave the battle
+/// unfinished, which the quests are told of.
 /// </summary>
 public class PausePopupScene : BattlePopupScene
 {
@@ -15,6 +16,15 @@ public class PausePopupScene : BattlePopupScene
         callback = (data as PausePopupData)?.callback;
         timeScale = Time.timeScale;
         Time.timeScale = 0;
+    }
+
+    protected override void Report(PopupCallbackType type)
+    {
+        if (type == PopupCallbackType.Replay || type == PopupCallbackType.Quit)
+        {
+            EventManager.OnPlayerQuitGame();
+        }
+        base.Report(type);
     }
 
     public override void OnHide()

@@ -6,8 +6,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The end-of-battle popup. When it opens it saves the result: the map's stars after a victory
-/// (a better result only), the heroes' exp and level, and the gems picked up. Its buttons report
-/// Continue, Replay or Quit through RewardGamePlayData.callback.
+/// (a better result only, and the won map is told to the quests), the heroes' exp and level where
+/// the battle took them further, the quests' progress, and the gems picked up. Its buttons report
+/// Continue, Feedback, Replay or Quit through RewardGamePlayData.callback.
 /// </summary>
 public class RewardPopupScene : BattlePopupScene
 {
@@ -51,13 +52,14 @@ public class RewardPopupScene : BattlePopupScene
             {
                 map.Star = data.numberStar;
             }
+            EventManager.OnCompleteMap(data.idMap, data.numberStar);
         }
         if (data.listHero != null)
         {
             foreach (HeroItem hero in data.listHero)
             {
                 HeroItem saved = info.GetHeroItem(hero.Id);
-                if (saved != null)
+                if (saved != null && hero.Exp > saved.Exp)
                 {
                     saved.Exp = hero.Exp;
                     saved.Level = hero.Level;
@@ -65,6 +67,7 @@ public class RewardPopupScene : BattlePopupScene
             }
         }
         info.SaveData();
+        BaseUser.Instance.QuestData.SaveData();
         if (data.gem != 0)
         {
             info.AddData(new RewardItemData { Type = (int)ItemType.Gem, Quantity = data.gem });

@@ -4,7 +4,8 @@ using UnityEngine;
 namespace Gameplay
 {
     /// <summary>
-    /// A battle popup whose buttons close it and report Continue, Replay or Quit to the callback it was handed.
+    /// A battle popup whose buttons close it and report Continue, Feedback, Replay or Quit to the callback it was
+    /// handed.
     /// </summary>
     public class BattlePopupScene : SSController
     {
@@ -13,6 +14,11 @@ namespace Gameplay
         public void OnClickContinue()
         {
             Report(PopupCallbackType.Continue);
+        }
+
+        public void OnClickFeedback()
+        {
+            Report(PopupCallbackType.Feedback);
         }
 
         public void OnClickReplay()
@@ -25,7 +31,7 @@ namespace Gameplay
             Report(PopupCallbackType.Quit);
         }
 
-        private void Report(PopupCallbackType type)
+        protected virtual void Report(PopupCallbackType type)
         {
             SSSceneManager.Instance.Close();
             if (callback != null)
