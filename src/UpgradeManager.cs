@@ -45,8 +45,8 @@ public class UpgradeManager : SingletonMonoBehaviour<UpgradeManager>
 	#endregion
 	
 	/// <summary>
-	/// ApplyUpgrade runs only while this is true; it is cleared on the first run and not reset in
-	/// this class.
+	/// ApplyUpgrade runs only while this is true; it is cleared on each run, and the upgrade
+	/// screen sets it again when it closes.
 	/// </summary>
 	internal bool CanReadTowerData = true;
 	

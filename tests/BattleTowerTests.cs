@@ -1,3 +1,4 @@
+using Data;
 using Gameplay;
 using Unit;
 using UnityEngine;
@@ -75,6 +76,32 @@ public class BattleTowerTests : World
 
         Assert.Equal(0, top.myTower.mySkills[0].level);
         Assert.Equal(5, Gold);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // Archer upgrade tier 3, bought on the upgrade screen during the session (5 of 5 stars), makes the archers of the
+    // next archer tower ignore 20 % of armour (upgrades/upgrade_unit.csv).
+    [Fact]
+    public void AnArcherUpgradeBoughtInTheSessionReachesTheNextArcherTower()
+    {
+        BattleStage.Open(dataDir);
+        var prefab = Resources.Load<ArcherTower>(Constant.PrefabPath.Tower(0, 0, 0));
+        prefab.myArchers = new[] { Part<Archer>(prefab.transform) };
+        var info = BaseUser.Instance.InfoData;
+        info.AddData(new RewardItemData { Type = (int)ItemType.MapStar, Id = 0, Quantity = 3 });
+        info.AddData(new RewardItemData { Type = (int)ItemType.MapStar, Id = 1, Quantity = 2 });
+        BaseUser.Instance.RefreshData();
+        var scene = DataTests.OpenUpgradeScene();
+        for (int level = 0; level < 3; level++)
+        {
+            scene.Select(level);
+            scene.btnUpgrade.OnPointerClick(null);
+        }
+        scene.gameObject.SetActive(false);
+
+        var point = BattleStage.Points[0];
+        Choose(point, 0);
+        Assert.Equal(0.2f, ((ArcherTower)point.myTower).myArchers[0].armorPenetrate);
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -103,7 +103,7 @@ public class DataTests : World
 
     // The upgrade screen with its grid: one cell per upgrade row and level (cell row * 5 + level), and the upgrade
     // button wired, as the screen's prefab holds them; the scene filler makes neither.
-    static UpgradeScene OpenUpgradeScene()
+    internal static UpgradeScene OpenUpgradeScene()
     {
         var go = new GameObject("UpgradeScene");
         go.SetActive(false);

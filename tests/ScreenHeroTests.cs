@@ -43,12 +43,22 @@ public class ScreenHeroTests : ScreenStage
         Assert.False(SSSceneManager.Instance.IsSceneInAnyStack("WorldMap"));
     }
 
-    // The hero room's scene file: the skill tab (four skill rows in a toggle group, the tab bar telling it the hero).
+    // The hero room's scene file: the skill tab (four skill rows in a toggle group, the tab bar telling it the hero) and
+    // the skin tab with its cell prefab.
     public class HeroSceneFile : HeroScene
     {
         public override void Awake()
         {
             base.Awake();
+            var skinTab = new GameObject("skins");
+            skinTab.SetActive(false);
+            skinTab.transform.SetParent(transform, false);
+            var skins = skinTab.AddComponent<ContentSkinHero>();
+            skins.heroScene = this;
+            skins.skinPrefab = Part<SkinHeroItemUI>();
+            SceneFiller.Fill(skins);
+            tabbar.listeners.Add(skinTab);
+            skinTab.SetActive(true);
             var go = new GameObject("skills");
             go.SetActive(false);
             go.transform.SetParent(transform, false);
@@ -107,6 +117,59 @@ public class ScreenHeroTests : ScreenStage
         Assert.Equal(0, HeroItem(0).GetSkill(1).level);
         Assert.Equal("1", skills.lbSkillPoint.text);
         Assert.Equal(30f, Gems);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // With hero upgrade 1 (10 health a hero level), two levels bought in the hero room (1 to 3) count in the hero's
+    // health as they would after a restart.
+    [Fact]
+    public void AHeroLevelBoughtInTheHeroRoomRaisesItsUpgradeBonus()
+    {
+        Boot();
+        var info = BaseUser.Instance.InfoData;
+        info.Maps[0].Star = 3;
+        info.Upgrades[(int)UpgradeType.Hero].Level = 1;
+        BaseUser.Instance.RefreshData();
+        File<HeroSceneFile>("HeroScene");
+        Map.OnClickBtnHeroScene();
+        var scene = Find<HeroScene>();
+        for (int i = 0; i < 2; i++)
+        {
+            scene.OnClickBtnUpLevel();
+            Answer(true);
+        }
+        Assert.Equal(3, HeroItem(0).Level);
+        Assert.Equal(455f, BaseData.Instance.GetLocalData<LocalData.BaseHeroData>(LocalDataType.Hero, 0).GetTotalHealth(0, 0));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // Hero 2's prefab holds two skins: the skin tab shows a cell for each (none for hero 0, which has no prefab here);
+    // skin 1, once bought, is owned and in use, and no longer offered for sale.
+    [Fact]
+    public void HeroRoomSkinTabListsTheHerosSkinsAndABoughtSkinIsNoLongerForSale()
+    {
+        var prefab = new GameObject("hero 2");
+        prefab.SetActive(false);
+        prefab.AddComponent<Unit.BaseHero>().listSkins.AddRange(new[] { new Unit.SkinHero(), new Unit.SkinHero { index = 1 } });
+        Resources.Add(Constant.PrefabPath.Hero(2), prefab);
+        Boot();
+        File<HeroSceneFile>("HeroScene");
+        Map.OnClickBtnHeroScene();
+        var heroes = Find<HeroScene>().Scroller.GetComponentsInChildren<HeroItemUI>();
+        var tab = Find<ContentSkinHero>();
+        heroes.First(c => c.data.Id == 2).OnClickBtn();
+        var cells = tab.layout.GetComponentsInChildren<SkinHeroItemUI>();
+        Assert.Equal(2, cells.Length);
+
+        cells[1].toggle.OnPointerClick(null);
+        Assert.True(tab.btnBuySkin.gameObject.activeSelf);
+        tab.OnClickBtnBuySkin();
+        Answer(true);
+        Assert.False(tab.btnBuySkin.gameObject.activeSelf);
+        Assert.Equal(1, HeroItem(2).GetSkinSelect());
+
+        heroes.First(c => c.data.Id == 0).OnClickBtn();
+        Assert.Empty(tab.layout.GetComponentsInChildren<SkinHeroItemUI>());
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -211,6 +211,23 @@ public class ScreenRuneTests : ScreenStage
         Assert.Empty(Host.Exceptions);
     }
 
+    // A rune worn by hero 0 (rune 1, star 0: +2 armour) counts in the hero's figures once the rune screen closes.
+    [Fact]
+    public void ARuneWornByAHeroCountsInItsFiguresWhenTheScreenCloses()
+    {
+        Boot();
+        var rune = Give((1, 0, 0))[0];
+        var hero = BaseData.Instance.GetLocalData<LocalData.BaseHeroData>(LocalDataType.Hero, 0);
+        float armour = hero.GetTotalArmor(0, 0);
+        var scene = OpenRunes();
+        Tap(scene, rune);
+        Menu(scene).OnClickBtn((int)RuneCallbackType.Equip);
+        Menu(scene).OnClickSlotEquip(0);
+        scene.OnClickCloseBtn();
+        Assert.Equal(armour + 2, hero.GetTotalArmor(0, 0));
+        Assert.Empty(Host.Exceptions);
+    }
+
     // The bag shows the best runes first (star, then kind, then level) or, reversed, last. Each expansion adds 10
     // slots (20 at start) and costs 10 gems more than the one before: 50, 60, 70.
     [Fact]

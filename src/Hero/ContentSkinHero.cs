@@ -42,6 +42,17 @@ namespace Hero
 
             if (listUI == null)
                 listUI = new List<SkinHeroItemUI>();
+            var hero = Resources.Load<Unit.BaseHero>(Constant.PrefabPath.Hero(data.Id));
+            int count = hero != null ? hero.listSkins.Count : 0;
+            for (int i = 0; i < count; i++)
+            {
+                if (listUI.Count <= i)
+                    listUI.Add(GlobalFunction.AddChildren(skinPrefab, layout));
+                listUI[i].gameObject.SetActive(true);
+                listUI[i].SetData(hero.listSkins[i], data, toggleGroup, OnChange);
+            }
+            for (int i = count; i < listUI.Count; i++)
+                listUI[i].gameObject.SetActive(false);
         }
 
         /// <summary>
@@ -85,13 +96,16 @@ namespace Hero
         }
 
         /// <summary>
-        /// Marks the skin bought only when the player confirms the popup.
+        /// Marks the skin bought only when the player confirms the popup, then refreshes the
+        /// buttons for the now owned skin.
         /// </summary>
         private void UpdateData(bool result)
         {
             if (result)
             {
                 data.UpdateBuySkin(dataCallback.indexSkin);
+                dataCallback.isOwner = true;
+                OnChange(dataCallback);
             }
         }
 

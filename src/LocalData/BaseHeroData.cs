@@ -614,8 +614,7 @@ namespace LocalData
 
         /// <summary>
         /// Rebuilds only the parts whose inputs changed, then recomputes Total when any part
-        /// changed. The passive key depends only on levelUpgrade, so a level change alone keeps the
-        /// old passive values even if they depend on levelHero.
+        /// changed.
         /// </summary>
         public void UpdateCacheData(int levelHero, int levelUpgrade, List<Data.RuneItem> listRune)
         {
@@ -634,8 +633,9 @@ namespace LocalData
                 Log.Info("[CacheHero] Cache base value");
                 isDirty = true;
                 listCache[(int)CacheType.Base] = GetBaseLevel(levelHero);
-                // Rune ratios depend on the Base entry, so a level change forces the rune part to
-                // rebuild below.
+                // Rune ratios depend on the Base entry and the passive values on the level, so a
+                // level change forces the upgrade and rune parts to rebuild below.
+                levelUpgradeCache = -1;
                 runeCache = -1;
             }
 

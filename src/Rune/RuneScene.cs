@@ -27,6 +27,12 @@ namespace Rune
             }
         }
 
+        public override void OnDisable()
+        {
+            base.OnDisable();
+            BaseData.Instance.UpdateCacheHero(-1);
+        }
+
         public void OnClickCloseBtn()
         {
             SSSceneManager.Instance.Close(false);

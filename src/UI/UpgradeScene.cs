@@ -78,6 +78,8 @@ namespace UI{
 		{
 			base.OnDisable ();
 			BaseData.Instance.UpdateCacheHero(-1);
+			UpgradeManager.Instance.CanReadTowerData = true;
+			UpgradeManager.Instance.ApplyUpgrade();
 		}
 		#region events
 		/// <summary>
