@@ -104,4 +104,28 @@ public class BattleTowerTests : World
         Assert.Equal(0.2f, ((ArcherTower)point.myTower).myArchers[0].armorPenetrate);
         Assert.Empty(Host.Exceptions);
     }
+
+    // A barrack keeps its rally point through an upgrade: a soldier trained after a death walks there.
+    [Fact]
+    public void AnUpgradedBarrackTrainsNewSoldiersToTheRallyPointSetBefore()
+    {
+        BattleStage.Open(dataDir);
+        var point = BattleStage.Points[0];
+        Choose(point, 1);
+        // The rally button, then the tap on the map that the ground accepts.
+        point.OnPressed();
+        Button(3).PressButton();
+        EventManager.OnRallyDone(new Vector3(1.87f, 0.45f, 0), true);
+        Choose(point, 4);
+
+        var soldier = ((BarrackTower)point.myTower).currentSoldiers[0];
+        soldier.EventGetAttacked(1000f, BaseUnit.DAMAGE_TYPE.PHYSIC, BaseUnit.ATTACK_TYPE.RANGED, null, soldier);
+        BattleStage.Run(3.25f);
+
+        // Soldier 0 stands 0.433 left of and 0.25 above the rally point.
+        Assert.True(soldier.gameObject.activeSelf);
+        Assert.Equal(1.87f - 0.433f, soldier.rallyPoint.x, 3);
+        Assert.Equal(0.45f + 0.25f, soldier.rallyPoint.y, 3);
+        Assert.Empty(Host.Exceptions);
+    }
 }

@@ -24,6 +24,7 @@ public static class BattleStage
     static readonly Vector3 Gate = new Vector3(-2, 0, 0);
     static readonly Vector3 Exit = new Vector3(2, 0, 0);
     static ArcherTower basicArcher;
+    static BarrackTower basicBarrack;
 
     // Starts as a new process on a fresh save: the menu's Play leads the first launch straight into map 0's battle.
     public static void Open(string dataDir)
@@ -107,6 +108,23 @@ public static class BattleStage
         });
     }
 
+    // Barrack line (id 1): level 0 -> level 1, three soldiers of id level + branch.
+    static BarrackTower Barrack(int level, params BaseTower[] next)
+    {
+        var soldier = World.Part<Soldier>();
+        soldier.myDetectRange.myHost = soldier;
+        Resources.Add(Constant.PrefabPath.Soldier(level), soldier.gameObject);
+        soldier.gameObject.SetActive(true);
+        return Prefab<BarrackTower>(Constant.PrefabPath.Tower(1, level, 0), t =>
+        {
+            t.level = level;
+            t.nextLevelTower = next;
+            t.numOfSoldier = 3;
+            t.mySoldier = soldier;
+            t.myRenderer = t.gameObject.AddComponent<SpriteRenderer>();
+        });
+    }
+
     static void AddPrefabs()
     {
         var map = Prefab<MapController>(Constant.PrefabPath.Map(0), m =>
@@ -130,6 +148,8 @@ public static class BattleStage
                 e.healthBar = Child<Image>(e.healthBarBg.transform, "fill");
             });
         }
+        // The rally flag (UIManager.flagID).
+        Effect<BaseEffect>(0);
         Effect<BaseEffect>(2);
         Effect<BaseEffect>(7);
         Effect<TextEffect>(14, e =>
@@ -148,10 +168,14 @@ public static class BattleStage
         var top1 = Archer(2, 1);
         var second = Archer(1, 0, top0, top1);
         basicArcher = Archer(0, 0, second);
+        var barrack1 = Barrack(1);
+        basicBarrack = Barrack(0, barrack1);
         // The scene's tower list, whose prefabs take their prices from the tables as the menu reads its data.
         var towers = new TowersAssets();
         typeof(TowersAssets).GetField("archerTower", BindingFlags.Instance | BindingFlags.NonPublic)
             .SetValue(towers, new[] { basicArcher, second, top0, top1 });
+        typeof(TowersAssets).GetField("barrackTower", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(towers, new[] { basicBarrack, barrack1 });
         MainMenuController.Instance.AllAssets.tower = towers;
     }
 
@@ -189,7 +213,7 @@ public static class BattleStage
             var row = managerUI.waveInfo.template;
             row.myTransform = row.gameObject.AddComponent<RectTransform>();
             SceneFiller.Fill(row);
-            controler.basicTower = new BaseTower[] { basicArcher, basicArcher, basicArcher, basicArcher };
+            controler.basicTower = new BaseTower[] { basicArcher, basicBarrack, basicArcher, basicArcher };
             base.Awake();
         }
 

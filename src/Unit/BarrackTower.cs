@@ -86,9 +86,9 @@ namespace Unit
 			// The rally point is copied before InitTower on the new tower, which would otherwise
 			// reset it to the point's default.
 			barrackTower.rallyPoint = rallyPoint;
-			if (barrackTower.myPoint != null)
+			if (myPoint != null)
 			{
-				barrackTower.myPoint.defaultPos = rallyPoint;
+				myPoint.defaultPos = rallyPoint;
 			}
 			if (barrackTower.mySoldier != null)
 			{
