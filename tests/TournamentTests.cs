@@ -140,6 +140,33 @@ public class TournamentTests : SocialWorld
         Assert.Empty(Host.Exceptions);
     }
 
+    // The rules screen's labels hold their templates, as its scene file does.
+    class Rules : TournamentRules
+    {
+        public override void Awake()
+        {
+            GrandSeasonLb.text = LimitItemLb.text = "{0}";
+            GroupLb.text = "{0} {1}";
+        }
+    }
+
+    // The rules tell the figures of the config the tournament plays by: seasons to a grand season, power items a
+    // battle, the player's group size and how many of it go up.
+    [Fact]
+    public void TheRulesShowTheTournamentConfigsFigures()
+    {
+        SSSceneManager.SceneTypes[Constant.SceneName.TournamentRules] = typeof(Rules);
+        Boot();
+        OpenTournament().OnClickRulesBtn();
+        var rules = Shown<TournamentRules>();
+        var config = TournamentService.Instance.Config;
+        var group = config.groups[TournamentService.Instance.Data.RankCurrent];
+        Assert.Equal(config.season.number_per_grand_season.ToString(), rules.GrandSeasonLb.text);
+        Assert.Equal(config.player.max_item_usage.ToString(), rules.LimitItemLb.text);
+        Assert.Equal(group.max_player + " " + group.number_player_rank_up, rules.GroupLb.text);
+        Assert.Empty(Host.Exceptions);
+    }
+
     // Once the season ends, its reward (Bronze: 20 gems) is collected once; collecting again finds none.
     [Fact]
     public void TournamentRewardIsClaimedOnce()
