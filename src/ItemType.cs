@@ -25,7 +25,7 @@ public enum ItemType
     // Other names the code uses for the members above (same numbers, as tables and saves store them).
     Item = Power,
     PowerItem = Power,
-    HeroUnlock = UnlockHero,
+    HeroUnlock = Hero,
     HeroUnLock = UnlockHero,
     HeroUpLevel = UpLevelHero,
     MapStar = UnlockMap,

@@ -254,4 +254,28 @@ public class ScreenShopTests : ScreenStage
         Assert.False(bundle.BuyBtn.interactable);
         Assert.Empty(Host.Exceptions);
     }
+
+    // Bundle 1 holds hero 3 (shops/shop_sale_bundle.csv, type 7): a paid purchase tells the buy-hero quest of it.
+    [Fact]
+    public void PaidSaleBundleWithAHeroReportsTheHeroBought()
+    {
+        Boot();
+        var bundle = Cells<SaleBundleItemUI>(OpenShop(Enums.Tabs.Sale), Enums.Tabs.Sale).Single(c => c.GetData().Id == 1);
+        var heroes = new List<int>();
+        EventManager.EventQuest1 bought = (id, quantity) => heroes.Add(id);
+        EventManager.BuyHero += bought;
+        Billing.Store.Paid = true;
+        try
+        {
+            bundle.OnClickBtnBuy();
+            Steps(2);
+        }
+        finally
+        {
+            Billing.Store.Paid = false;
+            EventManager.BuyHero -= bought;
+        }
+        Assert.Equal(new[] { 3 }, heroes);
+        Assert.Empty(Host.Exceptions);
+    }
 }
