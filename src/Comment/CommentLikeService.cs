@@ -30,13 +30,7 @@ namespace Comment
 
         private JObject Header()
         {
-            UserInfo user = BaseUser.Instance.UserInfoData;
-            return new JObject
-            {
-                { "auth_provider", user.auth_provider },
-                { "auth_token", user.token_id },
-                { "api_version", "1" }
-            };
+            return BaseUser.Instance.UserInfoData.AuthHeader();
         }
 
         /// <summary>

@@ -28,6 +28,19 @@ namespace Data
 
         public UserInfo() { }
 
+        /// <summary>
+        /// The headers that sign this player's requests to the game server.
+        /// </summary>
+        public JObject AuthHeader()
+        {
+            return new JObject
+            {
+                { "auth_provider", auth_provider },
+                { "auth_token", token_id },
+                { "api_version", "1" }
+            };
+        }
+
         public override void ClearData()
         {
             PlayerPrefs.DeleteKey("user_info");

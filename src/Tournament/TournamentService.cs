@@ -66,13 +66,7 @@ namespace Tournament
 
         private JObject Header()
         {
-            UserInfo user = BaseUser.Instance.UserInfoData;
-            return new JObject
-            {
-                { "auth_provider", user.auth_provider },
-                { "auth_token", user.token_id },
-                { "api_version", "1" }
-            };
+            return BaseUser.Instance.UserInfoData.AuthHeader();
         }
 
         /// <summary>
