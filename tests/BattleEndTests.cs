@@ -40,10 +40,10 @@ public class BattleEndTests : World
         return Object.FindObjectOfType<RewardPopupScene>();
     }
 
-    static QuestItem SavedQuest(int id)
+    static Data.Quest SavedQuests()
     {
         PlayerPrefs.Reload();
-        return JsonConvert.DeserializeObject<Data.Quest>(PlayerPrefs.GetString("quest")).GetQuest(id);
+        return JsonConvert.DeserializeObject<Data.Quest>(PlayerPrefs.GetString("quest"));
     }
 
     [Fact]
@@ -69,7 +69,8 @@ public class BattleEndTests : World
         PlayerPrefs.Reload();
         Assert.Equal(2, JsonConvert.DeserializeObject<Info>(PlayerPrefs.GetString("info")).GetHeroItem(0).Level);
         // Quests 0, 1 and 3 of the shipped table: kills of enemy 0, games played, map 0 won with 3 stars.
-        Assert.Equal(new[] { 1, 1, 1 }, new[] { 0, 1, 3 }.Select(id => SavedQuest(id).Count));
+        var quests = SavedQuests();
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { 0, 1, 3 }.Select(id => quests.GetQuest(id).Count));
         popup.OnClickFeedback();
         Steps(2);
         Assert.True(SSSceneManager.Instance.IsSceneInAnyStack(Constant.SceneName.FeedbackBetaScene));
@@ -81,18 +82,12 @@ public class BattleEndTests : World
     {
         BattleStage.Open(dataDir);
         Kill(1);
-        Object.FindObjectOfType<GamePlayScene>().OnClickPause();
-        Object.FindObjectOfType<PausePopupScene>().OnClickReplay();
-        var oldMap = Map.MapController.Instance;
-        for (int i = 0; i < 600 && (Map.MapController.Instance == null || Map.MapController.Instance == oldMap); i++)
-        {
-            BaseScene.Step();
-        }
+        BattleStage.ReplayFromPause();
         BattleStage.Run(1f);
         Kill(2);
         Win();
 
-        Assert.Equal(3, SavedQuest(0).Count);
+        Assert.Equal(3, SavedQuests().GetQuest(0).Count);
         Assert.Empty(Host.Exceptions);
     }
 

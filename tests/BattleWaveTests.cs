@@ -51,6 +51,18 @@ public static class BattleStage
         WaveButton.OnPressed();
     }
 
+    // The pause popup's Replay, until the new battle's map is up.
+    public static void ReplayFromPause()
+    {
+        var oldMap = MapController.Instance;
+        UnityEngine.Object.FindObjectOfType<GamePlayScene>().OnClickPause();
+        UnityEngine.Object.FindObjectOfType<PausePopupScene>().OnClickReplay();
+        for (int i = 0; i < 600 && (MapController.Instance == null || MapController.Instance == oldMap); i++)
+        {
+            BaseScene.Step();
+        }
+    }
+
     public static void Run(float seconds)
     {
         // Quarter-second frames: exact in binary, so timers land on whole seconds.
@@ -350,12 +362,7 @@ public class BattleWaveTests : World
         BattleStage.Run(3.25f);
         Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<BaseEnemy>());
 
-        UnityEngine.Object.FindObjectOfType<GamePlayScene>().OnClickPause();
-        UnityEngine.Object.FindObjectOfType<PausePopupScene>().OnClickReplay();
-        for (int i = 0; i < 600 && (MapController.Instance == null || MapController.Instance == oldMap); i++)
-        {
-            BaseScene.Step();
-        }
+        BattleStage.ReplayFromPause();
         BattleStage.Run(5f);
         Assert.True(oldMap == null);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<BaseEnemy>());

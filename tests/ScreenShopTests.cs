@@ -227,6 +227,24 @@ public class ScreenShopTests : ScreenStage
         Assert.Empty(Host.Exceptions);
     }
 
+    // Taps Buy on a sale bundle `times` times while the store reports purchases paid (the test's own call).
+    static void BuyPaid(SaleBundleItemUI bundle, int times)
+    {
+        Billing.Store.Paid = true;
+        try
+        {
+            for (int i = 0; i < times; i++)
+            {
+                bundle.OnClickBtnBuy();
+                Steps(2);
+            }
+        }
+        finally
+        {
+            Billing.Store.Paid = false;
+        }
+    }
+
     // Only a purchase the store reports paid (the test's own call) gives a sale bundle's contents: bundle 0 is 300
     // gems and 3 each of power items 0 and 1. It is bought once: a second purchase is refused.
     [Fact]
@@ -236,18 +254,7 @@ public class ScreenShopTests : ScreenStage
         var shop = OpenShop(Enums.Tabs.Sale);
         var bundle = Cells<SaleBundleItemUI>(shop, Enums.Tabs.Sale)[0];
         int owned = BaseUser.Instance.InfoData.GetItem(1).Quantity;
-        Billing.Store.Paid = true;
-        try
-        {
-            bundle.OnClickBtnBuy();
-            Steps(2);
-            bundle.OnClickBtnBuy();
-            Steps(2);
-        }
-        finally
-        {
-            Billing.Store.Paid = false;
-        }
+        BuyPaid(bundle, 2);
         Assert.Equal(400f, Gems);
         Assert.Equal(owned + 3, BaseUser.Instance.InfoData.GetItem(1).Quantity);
         Assert.True(BaseUser.Instance.ShopData.CheckItemPurchased("sale_bundle_0"));
@@ -264,17 +271,8 @@ public class ScreenShopTests : ScreenStage
         var heroes = new List<int>();
         EventManager.EventQuest1 bought = (id, quantity) => heroes.Add(id);
         EventManager.BuyHero += bought;
-        Billing.Store.Paid = true;
-        try
-        {
-            bundle.OnClickBtnBuy();
-            Steps(2);
-        }
-        finally
-        {
-            Billing.Store.Paid = false;
-            EventManager.BuyHero -= bought;
-        }
+        BuyPaid(bundle, 1);
+        EventManager.BuyHero -= bought;
         Assert.Equal(new[] { 3 }, heroes);
         Assert.Empty(Host.Exceptions);
     }
