@@ -56,8 +56,13 @@ public class BulletSpawner : SingletonMonoBehaviour<BulletSpawner>
     public void PushBullet(BaseBullet bullet)
     {
         bullet.gameObject.SetActive(false);
-        // Assumes bullet.id is below the list count; after Clear, or for ids of fifty or more,
-        // this index is out of range.
+        // After Clear, or for ids of fifty or more, there is no list for this id,
+        // so the bullet is destroyed instead of pooled.
+        if(bullet.id >= poolBullet.Count)
+        {
+            Destroy(bullet.gameObject);
+            return;
+        }
         poolBullet[bullet.id].Add(bullet);
     }
 
