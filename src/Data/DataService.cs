@@ -260,6 +260,11 @@ namespace Data
 			else
 			{
 				Log.Info("[WriteFile] path not found!");
+
+				if (callback != null)
+				{
+					callback(false);
+				}
 			}
 		}
 	}
