@@ -31,11 +31,11 @@ namespace Data
         /// </summary>
         public int GetQuantityGift(int index, bool canMin = false)
         {
-            if (index < Gifts.Count && index >= 0)
+            if (Gifts != null && index < Gifts.Count && index >= 0)
             {
                 return Gifts[index];
             }
-            else if(canMin && Gifts.Count > 0)
+            else if(canMin && Gifts != null && Gifts.Count > 0)
             {
                 return Gifts[Gifts.Count - 1];
             }
