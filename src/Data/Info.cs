@@ -419,6 +419,7 @@ namespace Data
                 HeroItem hero = Heros[data.Id];
                 hero.Exp = GlobalFunction.GetExpHeroUpLevel(hero.Level);
                 hero.Level++;
+                if (hero.Unlock > 0) hero.UpdatePointSkill();
                 if (isSaveData) BaseUser.Instance.InfoData.SaveData();
             }
 
