@@ -211,6 +211,27 @@ public class ScreenRuneTests : ScreenStage
         Assert.Empty(Host.Exceptions);
     }
 
+    // A rune equipped into hero 0's taken first slot, once the player agrees, sends the rune there back to the bag.
+    [Fact]
+    public void ARuneEquippedIntoATakenSlotSendsTheOneThereBackToTheBag()
+    {
+        Boot();
+        var runes = Give((0, 0, 0), (1, 0, 0));
+        var scene = OpenRunes();
+        Tap(scene, runes[0]);
+        Menu(scene).OnClickBtn((int)RuneCallbackType.Equip);
+        Menu(scene).OnClickSlotEquip(0);
+
+        Tap(scene, runes[1]);
+        Menu(scene).OnClickBtn((int)RuneCallbackType.Equip);
+        Menu(scene).OnClickSlotEquip(0);
+        Answer(true);
+        Assert.Equal(new[] { runes[1] }, Runes.GetHeroRunes(0));
+        Assert.Equal(new[] { runes[0] }, Runes.GetRunes());
+        Assert.Equal(new[] { runes[0] }, Bag(scene));
+        Assert.Empty(Host.Exceptions);
+    }
+
     // A rune worn by hero 0 (rune 1, star 0: +2 armour) counts in the hero's figures once the rune screen closes.
     [Fact]
     public void ARuneWornByAHeroCountsInItsFiguresWhenTheScreenCloses()

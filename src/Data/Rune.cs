@@ -173,14 +173,16 @@ namespace Data
         }
 
         /// <summary>
-        /// Whatever sits in the slot is removed from the hero but not returned to the bag; the new
+        /// Whatever sits in the slot is removed from the hero and returned to the bag; the new
         /// rune then leaves the bag.
         /// </summary>
         public void EquipRune(RuneItem rune, int heroId, int slotIndex)
         {
             if (CheckExistsRuneEquip(heroId, slotIndex))
             {
+                RuneItem oldRune = GetHeroRunes(heroId).Find(x => x.SlotIndex == slotIndex);
                 RemoveHeroRune(heroId, slotIndex);
+                AddListRune(oldRune);
             }
             AddHeroRune(rune, heroId, slotIndex);
             RemoveListRune(rune);
