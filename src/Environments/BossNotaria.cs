@@ -122,14 +122,15 @@ namespace Environments
             yield return Timing.WaitForSeconds(0.2f);
             SingletonMonoBehaviour<SoundManager>.Instance.PlaySoundFX(callMeteor);
             SingletonMonoBehaviour<SoundManager>.Instance.PlaySoundFX(prepareMeteor);
-            List<int> list = GetTargets(numOfMeteors, targets.Count);
+            List<BaseUnit> snapshot = new List<BaseUnit>(targets);
+            List<int> list = GetTargets(numOfMeteors, snapshot.Count);
             if (list != null && list.Count > 0)
             {
                 for (int i = 0; i < list.Count;i++)
                 {
                     // Fixes the position now so the meteor lands where the unit stood at warning
                     // time.
-                    Timing.RunCoroutine(CallMeteor(targets[list[i]].myTransform.position), Segment.Update, GetInstanceID().ToString());
+                    Timing.RunCoroutine(CallMeteor(snapshot[list[i]].myTransform.position), Segment.Update, GetInstanceID().ToString());
                     // Meteors are spaced frequency seconds apart.
                     yield return Timing.WaitForSeconds(frequency);
                 }
