@@ -31,6 +31,11 @@ namespace Environments
             myAnim.SetTrigger(ConstantAnim.IDLE);
         }
 
+        void OnDestroy()
+        {
+            EventManager.NewWaveStarted -= EventManager_NewWaveStarted;
+        }
+
         public void OnTap()
         {
             // isReady starts false and is set only by Ready; the cooldown schedules Bloom, not
