@@ -311,9 +311,9 @@ public class GameClient : SingletonMonoBehaviour<GameClient>
         }
 
         Log.Info("[GET_WEB_REQUEST] RESPONSE:\n" + www.downloadHandler.text);
-        // Success also reports 403, so callers must judge the result by the text, not the code.
+        // Success reports 200 with the response text.
         if (callback != null)
-            callback(www.downloadHandler.text, GameClientStatusCode.Invalid);
+            callback(www.downloadHandler.text, GameClientStatusCode.Success);
 
     }
 
