@@ -352,6 +352,25 @@ public class BattleWaveTests : World
         Assert.Empty(Host.Exceptions);
     }
 
+    // Enemy 0 drops its gem_drop of 1, give or take (enemies/enemy_normal.csv); here every kill drops, and no drop
+    // takes gems away.
+    [Fact]
+    public void AKillsGemDropNeverTakesGemsAway()
+    {
+        BattleStage.Open(dataDir);
+        BattleStage.CallWave();
+        BattleStage.Run(3.25f);
+        var enemy = UnityEngine.Object.FindObjectsOfType<BaseEnemy>().Single();
+        enemy.chanceDropGem = 100;
+        for (int i = 0; i < 40; i++)
+        {
+            int gem = GameData.Instance.gem;
+            EventManager.OnUnitKillAnEnemy(enemy, null);
+            Assert.InRange(GameData.Instance.gem, gem, gem + 3);
+        }
+        Assert.Empty(Host.Exceptions);
+    }
+
     // Replay from the pause popup makes the battle anew: the old map and its walking enemies go with the old scene.
     [Fact]
     public void ReplayFromThePausePopupStartsTheBattleAnew()

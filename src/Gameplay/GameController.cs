@@ -497,8 +497,8 @@ public class GameController : SingletonMonoBehaviour<GameController>
             if (ram < enemy.chanceDropGem)
             {
                 // The integer Range excludes its upper bound, so the gem count falls between
-                // gemDrop-3 and gemDrop+2 and can be negative when gemDrop is small.
-                int gem = UnityEngine.Random.Range(enemy.gemDrop - 3, enemy.gemDrop + 3);
+                // gemDrop-3 and gemDrop+2, with the lower bound held at zero.
+                int gem = UnityEngine.Random.Range(Mathf.Max(0, enemy.gemDrop - 3), enemy.gemDrop + 3);
                 GameData.Instance.gem += gem;
 
                 GemEffect gemEf = SingletonMonoBehaviour<EffectSpawner>.Instance.GetEffect(18) as GemEffect;
