@@ -153,6 +153,11 @@ namespace Gameplay
                 SkillButton.OnSelected -= SkillButton_OnSelected;
             }
             TowerButton.OnPressed -= HandleOnPressed;
+            EventManager.TargetDone -= EventManager_TargetDone;
+            EventManager.RallyDone -= EventManager_RallyDone;
+            EventManager.UIStateChanged -= EventManager_UIStateChanged;
+            if (TowerOption.Instance != null)
+                TowerOption.Instance.HideEvent -= HandleTowerOptionHide;
         }
     }
 }
