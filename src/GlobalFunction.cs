@@ -385,17 +385,17 @@ public class GlobalFunction
 
     public static T RandomEnumValue<T>()
     {
-        int count = 0;
+        List<object> candidates = new List<object>();
         foreach (var obj in System.Enum.GetValues(typeof(T)))
         {
             if (obj.ToString().Equals("None", StringComparison.OrdinalIgnoreCase))
                 continue;
-            count++;
+            candidates.Add(obj);
         }
 
-        var random = UnityEngine.Random.Range(0, count);
+        var random = UnityEngine.Random.Range(0, candidates.Count);
         Array values = System.Enum.GetValues(typeof(T));
-        T randomBoss = (T)values.GetValue(random);
+        T randomBoss = (T)(candidates.Count > 0 ? candidates[random] : values.GetValue(random));
         return randomBoss;
     }
 
