@@ -139,8 +139,14 @@ namespace Hero
                         }
                     }
                 }
-                // If GetSkill returns null, mapDetails stays empty and these lookups throw
-                // KeyNotFoundException.
+                else
+                {
+                    for (int i = 0; i < 7; i++)
+                    {
+                        mapDetails[i] = string.Empty;
+                    }
+                }
+                // If GetSkill returns null, every placeholder is filled with an empty string.
                 lbDetailsSkill.text = string.Format(des, mapDetails[0], mapDetails[1], mapDetails[2], mapDetails[3], mapDetails[4], mapDetails[5], mapDetails[6]);
             }
             else
