@@ -41,6 +41,7 @@ namespace Hero
             // A hero counts as locked while Unlock is 0 or less.
             imgLock.gameObject.SetActive(data.Unlock <= 0);
             UpdateBadge(data.GetPointSkill());
+            IsSelectedGo.SetActive(data.Id == heroIdSelect);
             if(heroScene != null)
             {
                 heroScene.OnSelectHero -= HandleSelectedHero;
@@ -65,6 +66,7 @@ namespace Hero
             imgLock.gameObject.SetActive(data.Unlock <= 0);
             btn.interactable = data.Unlock > 0;
             UpdateBadge(0);
+            IsSelectedGo.SetActive(data.Id == heroIdSelect);
 
             if (heroContent != null)
             {
