@@ -167,13 +167,14 @@ namespace Hero
                         {
                             // Gems are checked on this side first. The balance change and exp are
                             // applied only after the shop service reports success.
+                            int paidHeroId = idHero;
                             Singleton<Data.ShopService>.Instance.UpLevelHero(idHero, requireGem, resultUpLevel =>
                             {
                                 if (resultUpLevel)
                                 {
                                     RewardItemData reward = new RewardItemData
                                     {
-                                        Id = idHero,
+                                        Id = paidHeroId,
                                         Quantity = item.Quantity,
                                         Type = (int)Constant.CurrencyType.Exp
                                     };
@@ -189,8 +190,8 @@ namespace Hero
                                     Data.BaseUser.Instance.InfoData.AddData(dataReward);
                                     // Points are recomputed after the exp is added, because the
                                     // level may have risen. The cache and UI refresh come after.
-                                    UpdatePointSkill(idHero);
-                                    BaseData.Instance.UpdateCacheHero(idHero);
+                                    UpdatePointSkill(paidHeroId);
+                                    BaseData.Instance.UpdateCacheHero(paidHeroId);
                                     Select(idHero);
                                     UpdateUIUpLevelHero();
                                 }
@@ -231,6 +232,7 @@ namespace Hero
                         }
                         else
                         {
+                            int unlockedHeroId = idHero;
                             Singleton<Data.ShopService>.Instance.UnlockHero(idHero, requireGem, resultUnlock =>
                             {
                                 if (resultUnlock)
@@ -247,9 +249,9 @@ namespace Hero
                                     Data.BaseUser.Instance.InfoData.AddData(dataReward);
                                     // Fires the buy event with quantity 1 before the points and UI
                                     // refresh.
-                                    EventManager.OnBuyHero(idHero, 1);
-                                    UpdatePointSkill(idHero);
-                                    BaseData.Instance.UpdateCacheHero(idHero);
+                                    EventManager.OnBuyHero(unlockedHeroId, 1);
+                                    UpdatePointSkill(unlockedHeroId);
+                                    BaseData.Instance.UpdateCacheHero(unlockedHeroId);
                                     Select(idHero);
                                     UpdateUIUnlockHero();
                                 }
