@@ -214,6 +214,15 @@ public class HeroButton : MonoBehaviour, UIGameplay
 
     private void OnDestroy()
     {
+        EventManager.TargetDone -= EventManager_TargetDone;
+        EventManager.UIStateChanged -= EventManager_UIStateChanged;
+        if (hero != null)
+        {
+            hero.HeroSelected -= Hero_HeroSelected;
+            hero.OnTakeDamage -= HandleOnTakeDamage;
+            hero.OnGetKilled -= MyHero_OnGetKilled;
+            hero.OnUpExp -= HandleOnUpExp;
+        }
         hero = null;
     }
 
