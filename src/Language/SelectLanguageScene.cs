@@ -163,7 +163,7 @@ namespace Language
             var imageType = ImageType.None;
             if (this.data.type == SelectLanguageType.SetCountry)
             {
-                imageType = ImageType.None;
+                imageType = ImageType.Country;
             }
             else if (this.data.type == SelectLanguageType.SetLanguage)
             {
