@@ -47,9 +47,9 @@ namespace LocalData
         public Data.BaseItem GetGift()
         {
             Data.BaseItem item = null;
-            // Only a rune at the configured max star takes its id from the daily roll-up. Any
-            // other row, including lower-star random runes, returns its own table id.
-            if (ItemType == global::ItemType.Rune && IsRandomId && value == Data.BaseData.Instance.config.RuneMaxStar) { // Roll Up
+            // A random rune takes its id from the daily roll-up. Any
+            // other row returns its own table id.
+            if (ItemType == global::ItemType.Rune && IsRandomId) { // Roll Up
                 item = new Data.RuneItem() {
                     Id = Data.BaseUser.Instance.Daily.Rollup.RuneRandomId,
                     Quantity = Quantity,
