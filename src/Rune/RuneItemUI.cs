@@ -25,6 +25,11 @@ namespace Rune
 			{
 				img.gameObject.SetActive(false);
 				imgStar.fillAmount = 0;
+				if (enhanceLb != null)
+				{
+					enhanceLb.text = "";
+					enhanceLb.transform.parent.gameObject.SetActive(false);
+				}
 			}
 			else
 			{
