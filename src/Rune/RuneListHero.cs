@@ -61,6 +61,8 @@ namespace Rune
 
 		private void HandleOnSelect(int heroId)
 		{
+			this.heroId = heroId;
+
 			if (OnClick != null)
 				OnClick(heroId);
 
