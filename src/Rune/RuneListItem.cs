@@ -307,6 +307,10 @@ namespace Rune
 		public void OnClickReverseBtn()
 		{
 			isReverse = !isReverse;
+			// Maps the selected item index into the reversed order, plus one for the step back
+			// that IAutoSelectItem applies.
+			if (runeSelect != null && dataIndex >= 0 && listData != null)
+				dataIndex = listData.Count - dataIndex;
 			// Reverses listData right away only when turning reverse off; ReloadAndSelectData then
 			// rebuilds from the store and sorts again anyway.
 			if (!isReverse)
