@@ -170,9 +170,9 @@ namespace Rune
 			heroRunes.Remove(rune);
 			if (heroRunes.Count == 0)
 			{
-				// Drops the hero key once empty. heroRuneString keeps the old entry until
-				// WriteHeroRuneToString is called.
+				// Drops the hero key once empty, along with its entry in heroRuneString.
 				heroRune.Remove(heroID);
+				heroRuneString.Remove(heroID);
 			}
 		}
 		
