@@ -85,6 +85,8 @@ namespace Skill
                 b.attackSpeed = b.maxAttackSpeed;
                 b.SetAttackAnimationSpeed(1f);
             }
+            // Units entering during the remaining wait are left at normal speed.
+            ratio = 1f;
             // The one-second wait lets the effect end before the object is pooled.
             Invoke("Hide", 1f);
         }
