@@ -24,8 +24,10 @@ namespace Skill
 
 		private void EnemyEnterSoulBindRange (Unit.BaseUnit unit)
 		{
-			// Entries are only cleared in SetReady, so a unit can be listed more than once.
-			soulBindTarget.Add (unit);
+			// Entries are only cleared in SetReady, so a unit re-entering is not listed again.
+			if (!soulBindTarget.Contains (unit)) {
+				soulBindTarget.Add (unit);
+			}
 		}
 
 		public override bool CheckCondition ()
