@@ -16,8 +16,9 @@ namespace Skill
             base.SetData(level);
             if (IsReady)
             {
-                // Subscribed on every SetData call while ready, so repeated level-ups add the
-                // handler more than once.
+                // Subscribed on every SetData call while ready; removing it first keeps a single
+                // handler across level-ups.
+                myHero.OnTakeDamage -= HandleOnTakeDamage;
                 myHero.OnTakeDamage += HandleOnTakeDamage;
                 if (range.myCircle.radius != mySkill.region)
                 {
