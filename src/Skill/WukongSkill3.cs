@@ -12,6 +12,7 @@ namespace Skill
     public class WukongSkill3 : BaseSkillHero
     {
         public RangeUnit range;
+        Coroutine playSkillRoutine;
         public override void SetData(int level)
         {
             base.SetData(level);
@@ -22,12 +23,18 @@ namespace Skill
 
             if (IsReady)
             {
-                // Handlers are added on every SetData call while ready, so level-ups stack
-                // subscriptions and coroutines.
+                // Handlers and the resync coroutine are replaced on every SetData call while ready,
+                // so level-ups keep a single subscription and coroutine.
+                range.EnemyInRange -= HandleEnemyInRange;
+                range.EnemyOutRange -= HandleEnemyOutRange;
                 range.EnemyInRange += HandleEnemyInRange;
                 range.EnemyOutRange += HandleEnemyOutRange;
                 range.gameObject.layer = ConstantLayer.enemy_only;
-                StartCoroutine(IPlaySkill());
+                if (playSkillRoutine != null)
+                {
+                    StopCoroutine(playSkillRoutine);
+                }
+                playSkillRoutine = StartCoroutine(IPlaySkill());
             }
             else
             {
