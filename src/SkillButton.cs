@@ -100,9 +100,10 @@ public class SkillButton : MonoBehaviour
             {
                 Gameplay.UIManager.Instance.CloseCurrentUI(false);
                 Open();
-                // OnButtonPressed is invoked without a null check; Start on this instance has
+                // OnButtonPressed is invoked with a null check; Start on this instance has
                 // subscribed to it.
-                OnButtonPressed(this);
+                if (OnButtonPressed != null)
+                    OnButtonPressed(this);
             }
         }
     }
@@ -215,11 +216,11 @@ public class SkillButton : MonoBehaviour
 
 	public void OnDestroy()
 	{
-		// These events are static, so clearing them on destroy removes subscribers from every
-		// button.
+		// OnSelected is static, so clearing it on destroy removes subscribers from every
+		// button; only this button's own press handler is removed.
 		OnSelected = null;
 		hero = null;
 		data = null;
-		OnButtonPressed = null;
+		OnButtonPressed -= SkillButton_OnButtonPressed;
 	}
 }
