@@ -417,10 +417,9 @@ namespace SocialTD2
                 if (other != null && other.Count > 0)
                 {
                     num = other[0];
-                    // A non-empty list must hold at least two entries, or this throws
-                    // ArgumentOutOfRangeException. A null or empty list reports 0 for both
-                    // branches.
-                    num1 = other[1];
+                    // A list with one entry reports 0 for the second branch. A null or empty
+                    // list reports 0 for both branches.
+                    num1 = other.Count > 1 ? other[1] : 0;
                 }
                 // The log and the Google Analytics hit use name and id differently; Firebase gets
                 // only name, inside the event name.
