@@ -84,9 +84,9 @@ namespace Tournament
         protected void LoadUI()
         {
             //Update size cho rectTransform scroll list
-            if (index == 1 || index == 2)
+            if (index == 1 || index == 2 || index == 3)
             {
-                // The owner row is only checked on tabs 1 and 2. Its parent must already be
+                // The owner row is only checked on tabs 1, 2 and 3. Its parent must already be
                 // activated or hidden by ShowOwner…Item before this runs, or the list height will
                 // be wrong.
                 if (OwnerItem != null && OwnerItem.transform.parent.gameObject.activeInHierarchy)
