@@ -250,6 +250,10 @@ namespace Tutorial
 			// Called directly to unhook events, stop step coroutines and reset time scale. The
 			// component itself stays alive.
 			OnDestroy ();
+			if (tutorial != null)
+			{
+				Destroy(tutorial);
+			}
 			if (!isShowWave)
 			{
 				isShowWave = true;
