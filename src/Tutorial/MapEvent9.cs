@@ -154,6 +154,7 @@ namespace Tutorial{
 		}
 		void OnDestroy(){
 			Timing.KillCoroutines(GetInstanceID().ToString());
+			EventManager.NewWaveStarted-=EventManager_NewWaveStarted;
 		}
 		void N_OnGetKilled (float damage, Unit.BaseUnit.DAMAGE_TYPE damageType, Unit.BaseUnit.ATTACK_TYPE attackType, Unit.BaseUnit attacker, Unit.BaseUnit target)
 		{
