@@ -168,10 +168,9 @@ namespace UI
             
                     if (listTemp != null)
                     {
-                        // The cap counts entries before ElfSentinel ones are skipped, so fewer
-                        // than MaxNumberTower may be listed, and a cap above listTemp.Count
-                        // throws.
-                        for (var i = 0; i < Singleton<BaseData>.Instance.configGuide.MaxNumberTower; i++)
+                        // The cap counts listed towers; ElfSentinel entries are skipped and do
+                        // not count towards it.
+                        for (var i = 0; i < listTemp.Count && listTower.Count < Singleton<BaseData>.Instance.configGuide.MaxNumberTower; i++)
                         {
                             if( !(listTemp[i] is ElfSentinelTowerData)) listTower.Add(listTemp[i]);
                         }
