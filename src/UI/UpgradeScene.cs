@@ -136,9 +136,9 @@ namespace UI{
 					}
 					for (int j = 0; j < maxLevel; j++) {
 						int level = Data.BaseUser.Instance.InfoData.Upgrades[i].Level;
-						// Cell index is i*maxItem + j, so each row's cell block is as wide as
-						// maxItem. Example: with maxItem 4, row 1 level 2 is cell 6.
-						listUpgrade[i*maxItem + j].SetData(i,j,level,data.GetDataFromIndex(j),OnClickUpgradeItem,toggleGroup);
+						// Cell index is i*maxLevel + j, so each row's cell block is as wide as
+						// maxLevel. Example: with maxLevel 4, row 1 level 2 is cell 6.
+						listUpgrade[i*maxLevel + j].SetData(i,j,level,data.GetDataFromIndex(j),OnClickUpgradeItem,toggleGroup);
 					}
 				}
 			}
@@ -163,7 +163,7 @@ namespace UI{
 						// Only cells up to the new level can change after an upgrade, so later
 						// cells are skipped.
 						if(j <= level)
-							listUpgrade[i*maxItem+j].SetData(i,j,level,data.GetDataFromIndex(j),OnClickUpgradeItem,toggleGroup);
+							listUpgrade[i*maxLevel+j].SetData(i,j,level,data.GetDataFromIndex(j),OnClickUpgradeItem,toggleGroup);
 					}
 				}
 			}
