@@ -210,6 +210,11 @@ namespace Unit
         /// </summary>
         public void QuickAttack()
         {
+            if (!target)
+            {
+                return;
+            }
+
             firePoint.localPosition = a_d_point;
 
             if (myRenderer.flipX)
