@@ -254,8 +254,9 @@ namespace Unit
 				return path.points[path.points.Count - 1];
 			}
 			else{
-				// For zero or negative distance only point 0 is checked.
-				for (int i = 0; i > -1; i--)
+				// For zero or negative distance the path is walked back from currentPoint.
+				leftDistance = -distance;
+				for (int i = currentPoint; i > -1; i--)
 				{
 					if (Vector3.Distance(currentPos, path.points[i]) > leftDistance)
 					{
