@@ -783,14 +783,16 @@ namespace Unit {
 			// upgrade.
 			LocalData.UpgradeBaseHeroData upgrade = Singleton<Data.BaseData>.Instance.GetLocalData<LocalData.UpgradeBaseHeroData> (Data.LocalDataType.UpgradeUnit, 4);
 
-			UpdateSkin ();
+			if (heroData != null) {
+				UpdateSkin ();
+			}
 
 			// Passive skill data follows the active skills in the data list, so passive i reads
 			// skill index activeCount + i.
 			int activeCount = listActive != null ? listActive.Count : 0;
 
 			for (int i = 0; i < listPassive.Count; i++) {
-				if (heroData.Passives.Count > i) {
+				if (heroData != null && heroData.Passives.Count > i) {
 					listPassive [i].SetDataAllLevel (data.GetSkill (activeCount + i)); // set id.
 					// Saved levels are 1-based while SetData takes 0-based levels; -1 marks a
 					// skill that has not been learned.
@@ -804,7 +806,7 @@ namespace Unit {
 			}
 
 			for (int i = 0; i < listActive.Count; i++) {
-				if (heroData.Actives.Count > i) {
+				if (heroData != null && heroData.Actives.Count > i) {
 					listActive [i].SetDataAllLevel (data.GetSkill (i)); // set id.
 					listActive [i].SetData (heroData.Actives [i].level - 1); // set level.
 				} else {
