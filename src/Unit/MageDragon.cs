@@ -76,6 +76,7 @@ namespace Unit
 					myRange.gameObject.layer = ConstantLayer.enemy_only;
 					// Regenation cancels itself once the dragon leaves IDLE, so each IDLE entry
 					// starts a fresh repeat.
+					CancelInvoke ("Regenation");
 					InvokeRepeating ("Regenation", 2f, 1f);
 					myAnim.SetTrigger (ConstantAnim.IDLE);
 					break;
@@ -144,6 +145,8 @@ namespace Unit
 					target = FindEnemy ();
 					if (!target) {
 						myAIState = AI_STATE.IDLE;
+					} else {
+						isTargetFly = target.myType.Contains(BaseUnit.UNIT_TYPE.FLY);
 					}
 				}
 			}
