@@ -64,13 +64,16 @@ namespace Unit
         {
             soldier.gameObject.SetActive(false);
 
-            // Indexes by soldier.id, so id must be below the pool count, which Clear sets to zero.
+            // Indexes by soldier.id, so id must be below the pool count.
             poolSoldier[soldier.id].Add(soldier);
         }
 
         public void Clear()
         {
-            poolSoldier.Clear();
+            foreach (List<Soldier> list in poolSoldier)
+            {
+                list.Clear();
+            }
         }
     }
 }
