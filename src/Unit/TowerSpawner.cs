@@ -89,15 +89,24 @@ namespace Unit
         {
             tower.gameObject.SetActive(false);
             // Indexes the buckets directly, so the tower's id, level and branch must be within the
-            // preallocated bounds. After Clear, no bucket exists.
+            // preallocated bounds. Clear keeps the buckets, so they remain valid afterwards.
             poolTower[tower.id][tower.level][tower.branch].Add(tower);
         }
 
         public void Clear()
         {
-            // Drops the whole bucket structure, not just the pooled towers. After this, GetTower
-            // always instantiates.
-            poolTower.Clear();
+            // Drops the pooled towers but keeps the bucket structure. After this, GetTower
+            // instantiates until towers are pushed again.
+            foreach (var l1 in poolTower)
+            {
+                foreach (var l2 in l1)
+                {
+                    foreach (var l3 in l2)
+                    {
+                        l3.Clear();
+                    }
+                }
+            }
         }
 
         #endregion
