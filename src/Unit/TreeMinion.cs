@@ -144,6 +144,8 @@ namespace Unit
             myRigidbody.bodyType = RigidbodyType2D.Dynamic;
             mySight.gameObject.layer = ConstantLayer.nothing;
             enemyInSight.Clear();
+            target = null;
+            _myAIState = AIState.IDLE;
             this.diff = diff;
             rallyPoint = myMother.rallyPoint + diff;
             OnMove(myTransform.position, myMother.rallyPoint, timeFly);
