@@ -33,6 +33,7 @@ namespace Unit
                 tempAIState = value;
                 if(tempAIState == AI_STATE.NONE)
                 {
+                    CancelInvoke("Regenation");
                     InvokeRepeating("Regenation", 2f, 1f);
                     CancelInvoke("TurnAround");
                     // Cancel first so repeated NONE assignments keep a single pending TurnAround
@@ -402,9 +403,8 @@ namespace Unit
 
             isAttacking = false;
 
-            // Goes straight to NONE without walking, with detection off; only ReturnToRallyPoint
-            // sets RALLY.
-            myState = AI_STATE.NONE;
+            // Walks to the new point with detection off; Update restores detection on arrival.
+            myState = AI_STATE.RALLY;
             myDetectRange.gameObject.layer = ConstantLayer.nothing;
 
             direction = (rallyPoint - myTransform.position).normalized;
@@ -416,6 +416,7 @@ namespace Unit
             {
                 myRenderer.flipX = true;
             }
+            myAnim.SetTrigger (ConstantAnim.MOVE);
         }
 
         public void ReturnToRallyPoint ()
