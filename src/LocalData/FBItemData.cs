@@ -20,7 +20,7 @@ namespace LocalData
         }
 
         /// <summary>
-        /// Gifts stays null when the row has no "gift" key, so GetQuantityGift would then throw; a
+        /// Gifts stays null when the row has no "gift" key, and GetQuantityGift then gives 0; a
         /// non-integer piece throws FormatException.
         /// </summary>
         public override void ParseData(Dictionary<string, string> data)
@@ -44,11 +44,11 @@ namespace LocalData
         /// </summary>
         public int GetQuantityGift(int index, bool canMin = false)
         {
-            if (index < gifts.Count && index >= 0)
+            if (gifts != null && index < gifts.Count && index >= 0)
             {
                 return gifts[index];
             }
-            else if (canMin && gifts.Count > 0)
+            else if (canMin && gifts != null && gifts.Count > 0)
             {
                 return gifts[gifts.Count - 1];
             }
