@@ -54,9 +54,12 @@ namespace Unit
 
     internal void Clear()
     {
-       // After Clear the list is empty, so any later GetEffect or PushEffect indexing by id
-       // throws.
-       poolEffect.Clear();
+       // Empties each id's list but keeps the lists, so later GetEffect and PushEffect still
+       // index by id.
+       foreach (List<BaseEffect> list in poolEffect)
+       {
+         list.Clear();
+       }
     }
   }
 }
