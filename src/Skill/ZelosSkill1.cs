@@ -24,8 +24,9 @@ namespace Skill
             {
                 range.gameObject.SetActive(true);
                 range.myCircle.radius = mySkill.region;
-                // Added with +=, so calling SetData again subscribes twice and a kill is counted
-                // twice.
+                // Removed before it is added, so calling SetData again keeps a single handler.
+                range.EnemyInRange -= HandleEnemyInRange;
+                range.EnemyOutRange -= HandleEnemyOutRange;
                 range.EnemyInRange += HandleEnemyInRange;
                 range.EnemyOutRange += HandleEnemyOutRange;
 

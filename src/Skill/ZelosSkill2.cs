@@ -16,6 +16,7 @@ namespace Skill
             {
                 range.gameObject.SetActive(true);
                 range.myCircle.radius = mySkill.region;
+                myHero.OnAttack -= HandleOnAttack;
                 myHero.OnAttack += HandleOnAttack;
             }
             else

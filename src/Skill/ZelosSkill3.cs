@@ -13,6 +13,8 @@ namespace Skill
             base.SetData(level);
             if(IsReady)
             {
+                myHero.OnKill -= HandleOnKill;
+                myHero.OnGetKilled -= HandleOnGetKilled;
                 myHero.OnKill += HandleOnKill;
                 myHero.OnGetKilled += HandleOnGetKilled;
             }
