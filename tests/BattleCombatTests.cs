@@ -11,7 +11,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Combat (issue 6): damage, status effects, and the stars a won battle saves. The base scene's tables are read as the
+/// Combat: damage, status effects, and the stars a won battle saves. The base scene's tables are read as the
 /// main menu reads them. Unit, bullet and effect prefabs are art the project does not hold: they are built here in code,
 /// with the fields their inspector would set, and handed to Resources, so the game's spawners make and pool them.
 /// </summary>

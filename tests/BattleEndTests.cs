@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The battle's end (issue 13): what the reward and pause popups save and tell the quests, and the tutorial's dialogs.
+/// The battle's end: what the reward and pause popups save and tell the quests, and the tutorial's dialogs.
 /// </summary>
 public class BattleEndTests : World
 {

@@ -6,7 +6,7 @@ using Xunit;
 using GameData = Gameplay.GameData;
 
 /// <summary>
-/// Towers (issue 6): the ring at a tower point builds, upgrades and sells at the tables' prices (towers/archer.csv:
+/// Towers: the ring at a tower point builds, upgrades and sells at the tables' prices (towers/archer.csv:
 /// level 0 costs 70, level 1 costs 110 and sells for 126, level 2 costs 160 or 230 by branch) and refuses what the
 /// player cannot pay.
 /// </summary>

@@ -243,7 +243,7 @@ public static class BattleStage
 }
 
 /// <summary>
-/// Waves (issue 6): the map's wave table becomes the enemy schedule, waves are called from the gate button, enemies
+/// Waves: the map's wave table becomes the enemy schedule, waves are called from the gate button, enemies
 /// that pass the gate cost lives and kills pay gold.
 /// </summary>
 public class BattleWaveTests : World

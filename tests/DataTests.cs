@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Game data and the player's save (issue 5): the tables the start loads, the save across restarts, the star upgrades
+/// Game data and the player's save: the tables the start loads, the save across restarts, the star upgrades
 /// and the cloud backup, each through the game's own boot.
 /// </summary>
 public class DataTests : World
