@@ -66,8 +66,8 @@ public class CameraController : MonoBehaviour
 
         screenRatio = (float)Screen.width / Screen.height;
         ratio = (float)Screen.height / Screen.width;
-        // Ratio against 9:16 portrait; a 1080x2160 screen gives 2 / 1.777 = 1.125, so taller
-        // screens get larger sizes.
+        // Ratio against 16:9 landscape, as TutorialScene's; a 1024x768 screen gives 0.75 / 0.5625 =
+        // 1.333, so narrower screens get larger sizes.
         ratio = ratio / (9 / 16f);
         maxOrtho = CameraOrthographicSizeCalculator(maxOrtho);
         minOrtho = CameraOrthographicSizeCalculator(minOrtho);
