@@ -72,12 +72,12 @@ public class ReadMapData : Singleton<ReadMapData>
 		{
 			if (array[i] != string.Empty)
 			{
-				string[] array2 = new string[3];
-				array2 = array[i].Split(new char[]
+				string[] parts = new string[3];
+				parts = array[i].Split(new char[]
 				{
 					'_'
 				}, StringSplitOptions.RemoveEmptyEntries);
-				Singleton<GameData>.Instance.listLock.Add(new TowerInfo(int.Parse(array2[0]), int.Parse(array2[1]), int.Parse(array2[2])));
+				Singleton<GameData>.Instance.listLock.Add(new TowerInfo(int.Parse(parts[0]), int.Parse(parts[1]), int.Parse(parts[2])));
 			}
 		}
 		for (int j = 0; j < list.Count; j++)
@@ -107,19 +107,19 @@ public class ReadMapData : Singleton<ReadMapData>
 		Singleton<GameData>.Instance.TimeAutoNextWave = int.Parse(list[0]["time_auto_next_wave"]);
 		Singleton<GameData>.Instance.listLock.Clear();
 		Dictionary<int, List<TournamentWaveItem>> tournamentWaveData = new Dictionary<int, List<TournamentWaveItem>>();
-		int num = 0;
+		int currentWave = 0;
 		int wave = 0;
 		int no = 0;
 		float time = 0f;
 		int enemyID = 0;
 		int gateway = 0;
-		List<TournamentWaveItem> list2 = new List<TournamentWaveItem>();
-		float num2 = 1f;
+		List<TournamentWaveItem> waveItems = new List<TournamentWaveItem>();
+		float increment = 1f;
 		for (int i = 0; i < list.Count; i++)
 		{
 			if (string.IsNullOrEmpty(list[i]["loop"]))
 			{
-				num2 = 1f;
+				increment = 1f;
 				wave = int.Parse(list[i]["wave"]);
 				no = int.Parse(list[i]["no"]);
 				time = float.Parse(list[i]["time"]);
@@ -127,63 +127,63 @@ public class ReadMapData : Singleton<ReadMapData>
 				gateway = int.Parse(list[i]["gate"]);
 				// Rows are grouped by runs of the same wave number, so each wave's rows must be
 				// contiguous; a wave seen again later replaces its earlier list.
-				if (wave == num)
+				if (wave == currentWave)
 				{
-					list2.Add(new TournamentWaveItem(wave, no, time, enemyID, gateway, num2));
+					waveItems.Add(new TournamentWaveItem(wave, no, time, enemyID, gateway, increment));
 					if (i == list.Count - 1)
 					{
-						tournamentWaveData[num] = new List<TournamentWaveItem>(list2);
-						list2.Clear();
+						tournamentWaveData[currentWave] = new List<TournamentWaveItem>(waveItems);
+						waveItems.Clear();
 					}
 				}
 				else
 				{
 					// The first wave change also stores an empty list under key 0, which is
 					// harmless when wave 0 has no rows.
-					tournamentWaveData[num] = new List<TournamentWaveItem>(list2);
-					list2.Clear();
-					num = wave;
-					list2.Add(new TournamentWaveItem(wave, no, time, enemyID, gateway, num2));
+					tournamentWaveData[currentWave] = new List<TournamentWaveItem>(waveItems);
+					waveItems.Clear();
+					currentWave = wave;
+					waveItems.Add(new TournamentWaveItem(wave, no, time, enemyID, gateway, increment));
 					if (i == list.Count - 1)
 					{
-						tournamentWaveData[num] = new List<TournamentWaveItem>(list2);
-						list2.Clear();
+						tournamentWaveData[currentWave] = new List<TournamentWaveItem>(waveItems);
+						waveItems.Clear();
 					}
 				}
 			}
 			else
 			{
-				int num3 = int.Parse(list[i]["loop"]);
+				int loopWave = int.Parse(list[i]["loop"]);
 				wave = int.Parse(list[i]["wave"]);
-				num2 = int.Parse(list[i]["increment"]) / 100f;
-				if (wave != num)
+				increment = int.Parse(list[i]["increment"]) / 100f;
+				if (wave != currentWave)
 				{
-					tournamentWaveData[num] = new List<TournamentWaveItem>(list2);
-					list2.Clear();
-					num = wave;
+					tournamentWaveData[currentWave] = new List<TournamentWaveItem>(waveItems);
+					waveItems.Clear();
+					currentWave = wave;
 				}
-				num = wave;
+				currentWave = wave;
 				// The referenced wave must already have been stored, or the lookup throws; a loop
 				// row that points to the wave still being collected throws too.
-				list2 = new List<TournamentWaveItem>(tournamentWaveData[num3]);
-				for (int j = 0; j < list2.Count; j++)
+				waveItems = new List<TournamentWaveItem>(tournamentWaveData[loopWave]);
+				for (int j = 0; j < waveItems.Count; j++)
 				{
-					list2[j] = new TournamentWaveItem(num, list2[j].no, list2[j].time, list2[j].id, list2[j].gate, num2);
+					waveItems[j] = new TournamentWaveItem(currentWave, waveItems[j].no, waveItems[j].time, waveItems[j].id, waveItems[j].gate, increment);
 				}
-				tournamentWaveData[num] = new List<TournamentWaveItem>(list2);
-				list2.Clear();
+				tournamentWaveData[currentWave] = new List<TournamentWaveItem>(waveItems);
+				waveItems.Clear();
 				// Advances past the copied wave, so a following normal row with wave equal to this
 				// value keeps appending to a fresh list.
-				num++;
+				currentWave++;
 			}
 		}
 		// Enemies are handed over in dictionary order with the scale multiplier kept for each
 		// item.
 		foreach (KeyValuePair<int, List<TournamentWaveItem>> current in tournamentWaveData)
 		{
-			foreach (TournamentWaveItem current2 in current.Value)
+			foreach (TournamentWaveItem item in current.Value)
 			{
-				Singleton<GameData>.Instance.SetEnemyStartInfo(current2.wave, current2.no, current2.time, current2.id, current2.gate, current2.increment);
+				Singleton<GameData>.Instance.SetEnemyStartInfo(item.wave, item.no, item.time, item.id, item.gate, item.increment);
 			}
 		}
 		EventManager.OnReadMapDataDone();
