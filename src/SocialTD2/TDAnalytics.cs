@@ -412,24 +412,24 @@ namespace SocialTD2
         {
             if (IsOpen)
             {
-                int num = 0;
-                int num1 = 0;
+                int branch0Count = 0;
+                int branch1Count = 0;
                 if (other != null && other.Count > 0)
                 {
-                    num = other[0];
+                    branch0Count = other[0];
                     // A list with one entry reports 0 for the second branch. A null or empty
                     // list reports 0 for both branches.
-                    num1 = other.Count > 1 ? other[1] : 0;
+                    branch1Count = other.Count > 1 ? other[1] : 0;
                 }
                 // The log and the Google Analytics hit use name and id differently; Firebase gets
                 // only name, inside the event name.
-                Log.Info(string.Concat(new object[] { "Use tower event id: ", id, " count: ", count, " count0: ", num, " count1: ", num1 }));
-                FirebaseAnalytics.LogEvent(string.Concat("use_tower_", name), new Parameter[] { new Parameter("count", (long)count), new Parameter("branch_0", (long)num), new Parameter("branch_1", (long)num1) });
+                Log.Info(string.Concat(new object[] { "Use tower event id: ", id, " count: ", count, " count0: ", branch0Count, " count1: ", branch1Count }));
+                FirebaseAnalytics.LogEvent(string.Concat("use_tower_", name), new Parameter[] { new Parameter("count", (long)count), new Parameter("branch_0", (long)branch0Count), new Parameter("branch_1", (long)branch1Count) });
                 GoogleAnalyticsV4.instance.LogEvent((new EventHitBuilder()).SetEventCategory(string.Concat("use_tower_", name)).SetEventAction("count").SetEventValue((long)count)
                     .SetEventAction("branch_0")
-                    .SetEventValue((long)num)
+                    .SetEventValue((long)branch0Count)
                     .SetEventAction("branch_1")
-                    .SetEventValue((long)num1));
+                    .SetEventValue((long)branch1Count));
             }
         }
 
