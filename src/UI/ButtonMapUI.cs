@@ -120,17 +120,17 @@ namespace UI
 				{
 					// Star counts above MaxNumberStar are hard-mode stars: with a max of 3, a
 					// stored 5 means 2 hard stars.
-					int num = star;
-					if (num > maxNumberStar)
+					int starsToShow = star;
+					if (starsToShow > maxNumberStar)
 					{
-						num -= maxNumberStar;
+						starsToShow -= maxNumberStar;
 					}
-					int num2 = 0;
+					int visibleStars = 0;
 					foreach (GameObject current in ListStar)
 					{
 						if (current.activeInHierarchy)
 						{
-							num2++;
+							visibleStars++;
 						}
 					}
 					this.SetImage(rewardGamePlayData.numberStar, false);
@@ -146,7 +146,7 @@ namespace UI
 					{
 						// Replays only the star row when fewer stars are visible than the stored
 						// count needs.
-						if (num2 < num)
+						if (visibleStars < starsToShow)
 						{
 							Timing.RunCoroutine(this.IShowEffectStar());
 						}
@@ -225,18 +225,18 @@ namespace UI
 			if (star > 0)
 			{
 				int maxNumberStar = Singleton<BaseData>.Instance.configMap.MaxNumberStar;
-				// num is the hard-star count; a full normal or full hard result picks sprite 1,
+				// hardStars is the hard-star count; a full normal or full hard result picks sprite 1,
 				// anything less sprite 0.
-				int num = (star <= maxNumberStar) ? 0 : (star - maxNumberStar);
+				int hardStars = (star <= maxNumberStar) ? 0 : (star - maxNumberStar);
 				if (star > 0)
 				{
-					if (num == 0)
+					if (hardStars == 0)
 					{
 						this.img.sprite = this.listNormalSprite[(star == maxNumberStar) ? 1 : 0];
 					}
 					else
 					{
-						this.img.sprite = this.listHardSprite[(num == maxNumberStar) ? 1 : 0];
+						this.img.sprite = this.listHardSprite[(hardStars == maxNumberStar) ? 1 : 0];
 					}
 				}
 			}
@@ -251,16 +251,16 @@ namespace UI
 			int maxNumberStar = Singleton<BaseData>.Instance.configMap.MaxNumberStar;
 			// Hard mode shows only the hard stars, with sprite 1; normal stars use sprite 0.
 			// ListStar needs at least MaxNumberStar entries.
-			int num = (star <= maxNumberStar) ? 0 : (star - maxNumberStar);
+			int hardStars = (star <= maxNumberStar) ? 0 : (star - maxNumberStar);
 			this.starsGo.SetActive(star > 0);
 			if (star > 0)
 			{
-				if (num > 0)
+				if (hardStars > 0)
 				{
 					for (int i = 0; i < this.ListStar.Count; i++)
 					{
-						this.ListStar[i].SetActive(i < num);
-						if (i < num)
+						this.ListStar[i].SetActive(i < hardStars);
+						if (i < hardStars)
 						{
 							this.ListStar[i].GetComponent<Image>().sprite = this.listStarSprite[1];
 						}
