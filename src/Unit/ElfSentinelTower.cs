@@ -146,7 +146,7 @@ namespace Unit
 		public override void InitData()
 		{
 			int num = level;
-			int num2 = branch;
+			int savedBranch = branch;
 			// Level and branch are set to 0 so the data lookup uses the base entry; they are
 			// restored after.
 			level = (branch = 0);
@@ -167,13 +167,13 @@ namespace Unit
 			mySoldier.InitBaseTowerData(localData, levelUpgrade);
 			// Soldier id is fixed at 5 instead of level plus branch.
 			mySoldier.id = 5;
-			int levelUpgrade2 = Data.BaseUser.Instance.InfoData.GetLevelUpgrade(Data.UpgradeType.Archer);
+			int archerLevelUpgrade = Data.BaseUser.Instance.InfoData.GetLevelUpgrade(Data.UpgradeType.Archer);
 			maxRangedAttackSpeed = localData.RangedAttackSpeed;
-			maxRangedDamage = localData.GetTotalMaxRangeDamage(id, levelUpgrade2);
-			minRangedDamage = localData.GetTotalMinRangeDamage(id, levelUpgrade2);
-			maxAttackRange = localData.GetTotalAttackRange(id, levelUpgrade2);
+			maxRangedDamage = localData.GetTotalMaxRangeDamage(id, archerLevelUpgrade);
+			minRangedDamage = localData.GetTotalMinRangeDamage(id, archerLevelUpgrade);
+			maxAttackRange = localData.GetTotalAttackRange(id, archerLevelUpgrade);
 			sellValue = localData.SellCost;
-			cost = localData.GetTotalCost(id, levelUpgrade2);
+			cost = localData.GetTotalCost(id, archerLevelUpgrade);
 			for (int i = 0; i < mySkills.Count; i++)
 			{
 				Skill.BaseSkill skill = mySkills[i].skill;
@@ -181,7 +181,7 @@ namespace Unit
 
 				for (int k = 0; k < 3; k++)
 				{
-					skill.price[k] -= (int)(skill.price[k] * localData.GetCostReducedPercent(levelUpgrade2));
+					skill.price[k] -= (int)(skill.price[k] * localData.GetCostReducedPercent(archerLevelUpgrade));
 				}
 			}
 			if (myArcher != null)
@@ -189,7 +189,7 @@ namespace Unit
 				myArcher.SetData(localData);
 			}
 			level = num;
-			branch = num2;
+			branch = savedBranch;
 			// The name key uses the data id and the restored level plus branch.
 			myName = GlobalFunction.GetText("gameplay/tower_name_" + id + "_" + (level + branch));
 		}
