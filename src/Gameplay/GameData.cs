@@ -42,14 +42,14 @@ namespace Gameplay
             // to arrive in order.
             if (wave >= this.listEnemyStartInfo.Count)
             {
-                List<EnemyStartInfo> list = new List<EnemyStartInfo>();
-                list.Insert(no, enemyStartInfo);
-                this.listEnemyStartInfo.Insert(wave, list);
+                List<EnemyStartInfo> waveList = new List<EnemyStartInfo>();
+                waveList.Insert(no, enemyStartInfo);
+                this.listEnemyStartInfo.Insert(wave, waveList);
             }
             else
             {
-                List<EnemyStartInfo> list2 = this.listEnemyStartInfo[wave];
-                list2.Insert(no, enemyStartInfo);
+                List<EnemyStartInfo> waveList = this.listEnemyStartInfo[wave];
+                waveList.Insert(no, enemyStartInfo);
             }
             if (this.TotalWave <= wave)
             {
