@@ -145,7 +145,7 @@ namespace Unit
 
 		public override void InitData()
 		{
-			int num = level;
+			int savedLevel = level;
 			int savedBranch = branch;
 			// Level and branch are set to 0 so the data lookup uses the base entry; they are
 			// restored after.
@@ -188,7 +188,7 @@ namespace Unit
 			{
 				myArcher.SetData(localData);
 			}
-			level = num;
+			level = savedLevel;
 			branch = savedBranch;
 			// The name key uses the data id and the restored level plus branch.
 			myName = GlobalFunction.GetText("gameplay/tower_name_" + id + "_" + (level + branch));
