@@ -118,10 +118,8 @@ namespace Gameplay
                     else
                     {
                         // Increments the count at the same index as the id in the parallel list.
-                        List<int> list = this.enemyNum;
-                        int num = this.enemyID.IndexOf(listEnemyStartInfoByWave[i].id);
-                        int index = num;
-                        list[num] = list[index] + 1;
+                        int index = this.enemyID.IndexOf(listEnemyStartInfoByWave[i].id);
+                        this.enemyNum[index]++;
                     }
                 }
             }
