@@ -21,9 +21,9 @@ public class BaseToggleUI : MonoBehaviour
         toggle.onValueChanged.AddListener(OnValueChanged);
     }
 
-    public virtual void OnValueChanged(bool arg0)
+    public virtual void OnValueChanged(bool isOn)
     {
-        if (!arg0)
+        if (!isOn)
         {
             return;
         }

@@ -154,12 +154,12 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// arg0 is a PowerType value and arg1 the quantity used.
+        /// id is a PowerType value and quantity the quantity used.
         /// </summary>
-        private void HandleUseItem(int arg0, int arg1)
+        private void HandleUseItem(int id, int quantity)
         {
-            PowerType power = (PowerType)arg0;
-            this.dataGA.SetSession(arg1, 0, power);
+            PowerType power = (PowerType)id;
+            this.dataGA.SetSession(quantity, 0, power);
         }
 
         public void OnClickPause()

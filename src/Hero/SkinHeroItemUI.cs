@@ -24,10 +24,10 @@ namespace Hero
             toggle.group = group;
         }
 
-        public override void OnValueChanged(bool arg0)
+        public override void OnValueChanged(bool isOn)
         {
-            base.OnValueChanged(arg0);
-            if (arg0 && callback != null)
+            base.OnValueChanged(isOn);
+            if (isOn && callback != null)
             {
                 callback(new ContentSkinData
                 {

@@ -25,12 +25,12 @@ namespace Quest
             }
         }
 
-        void OnBuyItem(int arg0, int arg1)
+        void OnBuyItem(int itemId, int quantity)
         {
             currentCount++;
         }
 
-        void OnBuyHero(int arg0, int arg1)
+        void OnBuyHero(int heroId, int quantity)
         {
             currentCount++;
         }

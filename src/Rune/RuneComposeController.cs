@@ -64,39 +64,39 @@ namespace Rune {
 			}
 		}
 
-		private void HandleEnhanceSucess(RuneCallbackType arg1, Data.RuneItem arg2) {
-			if (arg1 == RuneCallbackType.Menu) {
-				SetData(arg1, arg2);
-			} else if ( arg2 != null) {
+		private void HandleEnhanceSucess(RuneCallbackType type, Data.RuneItem rune) {
+			if (type == RuneCallbackType.Menu) {
+				SetData(type, rune);
+			} else if ( rune != null) {
 				// A rune not equipped on any hero (HeroId below 0) also needs its entry in the
 				// list reloaded before the enhance panel reopens.
-				if (arg2.HeroId >= 0) {
-					SetData(RuneCallbackType.Enhance, arg2);
+				if (rune.HeroId >= 0) {
+					SetData(RuneCallbackType.Enhance, rune);
 				}
 				else{
-					runeContent.ReloadItemData(arg2);
-					SetData(RuneCallbackType.Enhance, arg2);
+					runeContent.ReloadItemData(rune);
+					SetData(RuneCallbackType.Enhance, rune);
 				}
-			} else if (arg2 == null) {
+			} else if (rune == null) {
 				SetData(heroId);
 			}
 		}
 
-		private void HandleComposeSucess(RuneCallbackType arg1, Data.RuneItem arg2) {
-			if (arg1 == RuneCallbackType.Menu) {
-				SetData(arg1, arg2);
-			} else if (arg2 != null) {
+		private void HandleComposeSucess(RuneCallbackType type, Data.RuneItem rune) {
+			if (type == RuneCallbackType.Menu) {
+				SetData(type, rune);
+			} else if (rune != null) {
 				runeContent.ReloadData();
 				runeHeroContent.ReloadData();
 			}
-			else if ( arg2 == null) {
+			else if ( rune == null) {
 				runeContent.ReloadData();
 				runeHeroContent.ReloadData();
 				SetData(heroId);
 			}
 		}
 
-		private void HandleSellSuccess(RuneCallbackType arg1, Data.RuneItem arg2) {
+		private void HandleSellSuccess(RuneCallbackType type, Data.RuneItem rune) {
 			runeContent.ReloadAndSelectData(() => {
 				// Returns to the hero menu once the last rune has been sold.
 				if (Data.BaseUser.Instance.AssetsoryData.RuneData.GetRunes().Count <= 0) {
@@ -105,12 +105,12 @@ namespace Rune {
 			});
 		}
 
-		private void HandleEquipSucess(RuneCallbackType arg1, Data.RuneItem arg2) {
+		private void HandleEquipSucess(RuneCallbackType type, Data.RuneItem rune) {
 			runeContent.ReloadData();
 			SetData(heroId);
 		}
 
-		private void HandleUnEquipSuccess(RuneCallbackType arg1, Data.RuneItem arg2) {
+		private void HandleUnEquipSuccess(RuneCallbackType type, Data.RuneItem rune) {
 			runeContent.ReloadData();
 			SetData(heroId);
 		}

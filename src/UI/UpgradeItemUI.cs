@@ -43,10 +43,10 @@ namespace UI{
 			}
 		}
 
-		public override void OnValueChanged (bool arg0)
+		public override void OnValueChanged (bool isOn)
 		{
-			base.OnValueChanged (arg0);
-			if(arg0){
+			base.OnValueChanged (isOn);
+			if(isOn){
 				animation.Play();
 				callback(index,indexItem,img.sprite);
 			}
