@@ -105,25 +105,25 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 		fileData.files.Clear();
 		if (files != null)
 		{
-			foreach (string text in files)
+			foreach (string path in files)
 			{
 				// The last segment is the file name and the one before it the containing folder; a
 				// file sitting directly in Parameters records "Parameters" as its folder.
-				string[] array = text.Split('\\');
-				string text2 = array[array.Length - 1];
-				string text4 = array[array.Length - 2];
-				fileData.files.Add(new ReadFile.FilePath(text4, text2));
+				string[] parts = path.Split('\\');
+				string fileName = parts[parts.Length - 1];
+				string folder = parts[parts.Length - 2];
+				fileData.files.Add(new ReadFile.FilePath(folder, fileName));
 			}
 		}
 		files = Directory.GetFiles(Application.dataPath + "\\Parameters\\", "*.json", SearchOption.AllDirectories);
 		if (files != null)
 		{
-			foreach (string text6 in files)
+			foreach (string path in files)
 			{
-				string[] array2 = text6.Split('\\');
-				string text7 = array2[array2.Length - 1];
-				string text9 = array2[array2.Length - 2];
-				fileData.files.Add(new ReadFile.FilePath(text9, text7));
+				string[] parts = path.Split('\\');
+				string fileName = parts[parts.Length - 1];
+				string folder = parts[parts.Length - 2];
+				fileData.files.Add(new ReadFile.FilePath(folder, fileName));
 			}
 		}
 	}
@@ -188,7 +188,7 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 		// levels 0,1,2,3,3, so row 4 shares the top level and is told apart only by its branch
 		// flag.
 		int towerMaxLevelBuild = Singleton<BaseData>.Instance.config.TowerMaxLevelBuild;
-		List<ArcherTowerData> list = new List<ArcherTowerData>();
+		List<ArcherTowerData> archerList = new List<ArcherTowerData>();
 		for (int i = 0; i < data.Count; i++)
 		{
 			ArcherTowerData archerTowerData = new ArcherTowerData();
@@ -205,69 +205,69 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 			// The name key is the kind prefix plus the row index, e.g. "gameplay/tower_name_2_3"
 			// for the mage row 3; RefreshLocalize rebuilds the same keys and must stay in step.
 			ReadTowerNameLocalize(archerTowerData, "0_", i);
-			list.Add(archerTowerData);
+			archerList.Add(archerTowerData);
 		}
-		instance.SetLocalData(list, LocalDataType.Archer);
+		instance.SetLocalData(archerList, LocalDataType.Archer);
 		data = CSVReader.Read(barrackData.data);
-		List<BarrackTowerData> list2 = new List<BarrackTowerData>();
-		for (int j = 0; j < data.Count; j++)
+		List<BarrackTowerData> barrackList = new List<BarrackTowerData>();
+		for (int i = 0; i < data.Count; i++)
 		{
 			BarrackTowerData barrackTowerData = new BarrackTowerData();
-			data[j]["id"] = 1.ToString();
-			data[j]["level"] = Mathf.Clamp(j, 0, towerMaxLevelBuild).ToString();
-			if (j == 4)
+			data[i]["id"] = 1.ToString();
+			data[i]["level"] = Mathf.Clamp(i, 0, towerMaxLevelBuild).ToString();
+			if (i == 4)
 			{
-				data[j]["branch"] = 1.ToString();
+				data[i]["branch"] = 1.ToString();
 			}
-			barrackTowerData.ParseData(data[j]);
-			ReadTowerNameLocalize(barrackTowerData, "1_", j);
-			list2.Add(barrackTowerData);
+			barrackTowerData.ParseData(data[i]);
+			ReadTowerNameLocalize(barrackTowerData, "1_", i);
+			barrackList.Add(barrackTowerData);
 		}
-		instance.SetLocalData(list2, LocalDataType.Barrack);
+		instance.SetLocalData(barrackList, LocalDataType.Barrack);
 		data = CSVReader.Read(mageData.data);
-		List<MageTowerData> list3 = new List<MageTowerData>();
-		for (int k = 0; k < data.Count; k++)
+		List<MageTowerData> mageList = new List<MageTowerData>();
+		for (int i = 0; i < data.Count; i++)
 		{
 			MageTowerData mageTowerData = new MageTowerData();
-			data[k]["id"] = 2.ToString();
-			data[k]["level"] = Mathf.Clamp(k, 0, towerMaxLevelBuild).ToString();
-			if (k == 4)
+			data[i]["id"] = 2.ToString();
+			data[i]["level"] = Mathf.Clamp(i, 0, towerMaxLevelBuild).ToString();
+			if (i == 4)
 			{
-				data[k]["branch"] = 1.ToString();
+				data[i]["branch"] = 1.ToString();
 			}
-			mageTowerData.ParseData(data[k]);
-			ReadTowerNameLocalize(mageTowerData, "2_", k);
-			list3.Add(mageTowerData);
+			mageTowerData.ParseData(data[i]);
+			ReadTowerNameLocalize(mageTowerData, "2_", i);
+			mageList.Add(mageTowerData);
 		}
-		instance.SetLocalData(list3, LocalDataType.Mage);
+		instance.SetLocalData(mageList, LocalDataType.Mage);
 		data = CSVReader.Read(golemData.data);
-		List<GolemTowerData> list4 = new List<GolemTowerData>();
-		for (int l = 0; l < data.Count; l++)
+		List<GolemTowerData> golemList = new List<GolemTowerData>();
+		for (int i = 0; i < data.Count; i++)
 		{
 			GolemTowerData golemTowerData = new GolemTowerData();
-			data[l]["id"] = 3.ToString();
-			data[l]["level"] = Mathf.Clamp(l, 0, towerMaxLevelBuild).ToString();
-			if (l == 4)
+			data[i]["id"] = 3.ToString();
+			data[i]["level"] = Mathf.Clamp(i, 0, towerMaxLevelBuild).ToString();
+			if (i == 4)
 			{
-				data[l]["branch"] = 1.ToString();
+				data[i]["branch"] = 1.ToString();
 			}
-			golemTowerData.ParseData(data[l]);
-			ReadTowerNameLocalize(golemTowerData, "3_", l);
-			list4.Add(golemTowerData);
+			golemTowerData.ParseData(data[i]);
+			ReadTowerNameLocalize(golemTowerData, "3_", i);
+			golemList.Add(golemTowerData);
 		}
-		instance.SetLocalData(list4, LocalDataType.Golem);
+		instance.SetLocalData(golemList, LocalDataType.Golem);
 		data = CSVReader.Read(elfBarrackData.data);
-		List<ElfSentinelTowerData> list5 = new List<ElfSentinelTowerData>();
-		for (int m = 0; m < data.Count; m++)
+		List<ElfSentinelTowerData> elfBarrackList = new List<ElfSentinelTowerData>();
+		for (int i = 0; i < data.Count; i++)
 		{
 			ElfSentinelTowerData elfSentinelTowerData = new ElfSentinelTowerData();
 			// Elf barrack rows keep their own level and branch columns; only the id is forced.
-			data[m]["id"] = 4.ToString();
-			elfSentinelTowerData.ParseData(data[m]);
-			ReadTowerNameLocalize(elfSentinelTowerData, "4_", m);
-			list5.Add(elfSentinelTowerData);
+			data[i]["id"] = 4.ToString();
+			elfSentinelTowerData.ParseData(data[i]);
+			ReadTowerNameLocalize(elfSentinelTowerData, "4_", i);
+			elfBarrackList.Add(elfSentinelTowerData);
 		}
-		instance.SetLocalData(list5, LocalDataType.ElfBarrack);
+		instance.SetLocalData(elfBarrackList, LocalDataType.ElfBarrack);
 		ReadTowerSkillData();
 	}
 
@@ -275,23 +275,23 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 	{
 		BaseData instance = BaseData.Instance;
 		data = CSVReader.Read(enemyData.data);
-		List<Dictionary<string, string>> list = CSVReader.Read(enemyData.data_hard);
-		List<BaseEnemyData> list2 = new List<BaseEnemyData>();
-		List<BaseEnemyData> list3 = new List<BaseEnemyData>();
+		List<Dictionary<string, string>> hardRows = CSVReader.Read(enemyData.data_hard);
+		List<BaseEnemyData> normalEnemyList = new List<BaseEnemyData>();
+		List<BaseEnemyData> hardEnemyList = new List<BaseEnemyData>();
 		// Normal and hard sheets are paired by row index, so unequal row counts abort the load and
 		// neither enemy list is stored.
-		if (data.Count != list.Count)
+		if (data.Count != hardRows.Count)
 		{
 			Log.Error("[ReadEnemy] Error data hard and normal count");
 			return;
 		}
 		for (int i = 0; i < data.Count; i++)
 		{
-			BaseEnemyData baseEnemyData = new BaseEnemyData();
-			baseEnemyData.ParseData(data[i]);
-			BaseEnemyData baseEnemyData2 = new BaseEnemyData();
-			baseEnemyData2.ParseData(list[i]);
-			List<SkillAllLevelData> list4 = null;
+			BaseEnemyData normalEnemyData = new BaseEnemyData();
+			normalEnemyData.ParseData(data[i]);
+			BaseEnemyData hardEnemyData = new BaseEnemyData();
+			hardEnemyData.ParseData(hardRows[i]);
+			List<SkillAllLevelData> skills = null;
 			// Up to four skill containers per enemy are looked up by the key "enemy{i}_skill{j}";
 			// gaps are skipped, so skill list positions need not match j.
 			for (int j = 0; j < 4; j++)
@@ -301,32 +301,32 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 				{
 					// The list stays null when an enemy has no skills, and SetSkills receives null
 					// rather than an empty list.
-					if (list4 == null)
+					if (skills == null)
 					{
-						list4 = new List<SkillAllLevelData>();
+						skills = new List<SkillAllLevelData>();
 					}
 					SkillAllLevelData skillAllLevelData = new SkillAllLevelData();
 					skillAllLevelData.ParseData(container);
-					list4.Add(skillAllLevelData);
+					skills.Add(skillAllLevelData);
 				}
 			}
-			baseEnemyData.SetSkills(list4);
+			normalEnemyData.SetSkills(skills);
 			// Normal and hard variants share one skill list instance, so changes to it apply to
 			// both difficulties.
-			baseEnemyData2.SetSkills(list4);
-			ReadEnemyNameLocalize(baseEnemyData, i);
-			ReadEnemyNameLocalize(baseEnemyData2, i);
-			list2.Add(baseEnemyData);
-			list3.Add(baseEnemyData2);
+			hardEnemyData.SetSkills(skills);
+			ReadEnemyNameLocalize(normalEnemyData, i);
+			ReadEnemyNameLocalize(hardEnemyData, i);
+			normalEnemyList.Add(normalEnemyData);
+			hardEnemyList.Add(hardEnemyData);
 		}
-		instance.SetLocalData(list2, LocalDataType.EnemyNormal);
-		instance.SetLocalData(list3, LocalDataType.EnemyHard);
+		instance.SetLocalData(normalEnemyList, LocalDataType.EnemyNormal);
+		instance.SetLocalData(hardEnemyList, LocalDataType.EnemyHard);
 	}
 
 	private void ReadPowerItemLocalData()
 	{
 		data = CSVReader.Read(itemData.data);
-		List<ItemBaseItemData> list = new List<ItemBaseItemData>();
+		List<ItemBaseItemData> itemList = new List<ItemBaseItemData>();
 		for (int i = 0; i < data.Count; i++)
 		{
 			ItemBaseItemData itemBaseItemData = null;
@@ -357,113 +357,113 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 				itemBaseItemData = new ItemBaseItemData();
 			}
 			ReadPowerNameLocalize(itemBaseItemData, i);
-			list.Add(itemBaseItemData);
+			itemList.Add(itemBaseItemData);
 		}
-		BaseData.Instance.SetLocalData(list, LocalDataType.Item);
+		BaseData.Instance.SetLocalData(itemList, LocalDataType.Item);
 	}
 
 	private void ReadUpgradeLocalData()
 	{
-		List<BaseHeroData> allLocalData = BaseData.Instance.GetAllLocalData<BaseHeroData>(LocalDataType.Hero);
-		List<ArcherTowerData> allLocalData2 = BaseData.Instance.GetAllLocalData<ArcherTowerData>(LocalDataType.Archer);
-		List<BarrackTowerData> allLocalData3 = BaseData.Instance.GetAllLocalData<BarrackTowerData>(LocalDataType.Barrack);
-		List<MageTowerData> allLocalData4 = BaseData.Instance.GetAllLocalData<MageTowerData>(LocalDataType.Mage);
-		List<GolemTowerData> allLocalData5 = BaseData.Instance.GetAllLocalData<GolemTowerData>(LocalDataType.Golem);
-		List<ElfSentinelTowerData> allLocalData6 = BaseData.Instance.GetAllLocalData<ElfSentinelTowerData>(LocalDataType.ElfBarrack);
+		List<BaseHeroData> heroList = BaseData.Instance.GetAllLocalData<BaseHeroData>(LocalDataType.Hero);
+		List<ArcherTowerData> archerList = BaseData.Instance.GetAllLocalData<ArcherTowerData>(LocalDataType.Archer);
+		List<BarrackTowerData> barrackList = BaseData.Instance.GetAllLocalData<BarrackTowerData>(LocalDataType.Barrack);
+		List<MageTowerData> mageList = BaseData.Instance.GetAllLocalData<MageTowerData>(LocalDataType.Mage);
+		List<GolemTowerData> golemList = BaseData.Instance.GetAllLocalData<GolemTowerData>(LocalDataType.Golem);
+		List<ElfSentinelTowerData> elfBarrackList = BaseData.Instance.GetAllLocalData<ElfSentinelTowerData>(LocalDataType.ElfBarrack);
 		data = CSVReader.Read(upgradeData.dataUpgrade);
-		List<UpgradeItemData> list = new List<UpgradeItemData>();
+		List<UpgradeItemData> upgradeStarList = new List<UpgradeItemData>();
 		for (int i = 0; i < data.Count; i++)
 		{
 			UpgradeItemData upgradeItemData = new UpgradeItemData();
 			// The row index is cast straight to UpgradeType, so sheet row order must match that
 			// enum's order.
 			upgradeItemData.ParseData(data[i], (UpgradeType)i);
-			list.Add(upgradeItemData);
+			upgradeStarList.Add(upgradeItemData);
 		}
-		BaseData.Instance.SetLocalData(list, LocalDataType.UpgradeStar);
-		List<UpgradeUnitData> list2 = new List<UpgradeUnitData>();
+		BaseData.Instance.SetLocalData(upgradeStarList, LocalDataType.UpgradeStar);
+		List<UpgradeUnitData> upgradeUnitList = new List<UpgradeUnitData>();
 		if (UpgradeUnitData != null)
 		{
 			data = CSVReader.Read(UpgradeUnitData.data);
-			// Every unit upgrade parses row 0 of the sheet; only the subclass differs by j. Slots
+			// Every unit upgrade parses row 0 of the sheet; only the subclass differs by i. Slots
 			// from 5 up to MaxNumberUpgrade-1 get an empty UpgradeUnitData so the list length
 			// always equals MaxNumberUpgrade.
-			for (int j = 0; j < BaseData.Instance.configUpgrade.MaxNumberUpgrade; j++)
+			for (int i = 0; i < BaseData.Instance.configUpgrade.MaxNumberUpgrade; i++)
 			{
 				UpgradeUnitData upgradeUnitData = null;
-				if (j == 0)
+				if (i == 0)
 				{
 					upgradeUnitData = new UpgradeArcherTowerData();
 					upgradeUnitData.ParseData(data[0]);
-					if (allLocalData2 != null)
+					if (archerList != null)
 					{
-						for (int k = 0; k < allLocalData2.Count; k++)
+						for (int j = 0; j < archerList.Count; j++)
 						{
-							allLocalData2[k].SetUpgradeUnitData(upgradeUnitData);
+							archerList[j].SetUpgradeUnitData(upgradeUnitData);
 						}
 					}
-					if (allLocalData6 != null)
+					if (elfBarrackList != null)
 					{
-						for (int l = 0; l < allLocalData6.Count; l++)
+						for (int j = 0; j < elfBarrackList.Count; j++)
 						{
 							// Elf sentinel towers take both the archer and the barrack upgrade
 							// objects, receiving each in its own step.
-							allLocalData6[l].SetUpgradeArcherData(upgradeUnitData as UpgradeArcherTowerData);
+							elfBarrackList[j].SetUpgradeArcherData(upgradeUnitData as UpgradeArcherTowerData);
 						}
 					}
 				}
-				else if (j == 1)
+				else if (i == 1)
 				{
 					upgradeUnitData = new UpgradeBarrackTowerData();
 					upgradeUnitData.ParseData(data[0]);
-					if (allLocalData3 != null)
+					if (barrackList != null)
 					{
-						for (int m = 0; m < allLocalData3.Count; m++)
+						for (int j = 0; j < barrackList.Count; j++)
 						{
-							allLocalData3[m].SetUpgradeUnitData(upgradeUnitData);
+							barrackList[j].SetUpgradeUnitData(upgradeUnitData);
 						}
 					}
-					if (allLocalData6 != null)
+					if (elfBarrackList != null)
 					{
-						for (int n = 0; n < allLocalData6.Count; n++)
+						for (int j = 0; j < elfBarrackList.Count; j++)
 						{
-							allLocalData6[n].SetUpgradeBarrackData(upgradeUnitData as UpgradeBarrackTowerData);
+							elfBarrackList[j].SetUpgradeBarrackData(upgradeUnitData as UpgradeBarrackTowerData);
 						}
 					}
 				}
-				else if (j == 2)
+				else if (i == 2)
 				{
 					upgradeUnitData = new UpgradeMageTowerData();
 					upgradeUnitData.ParseData(data[0]);
-					if (allLocalData4 != null)
+					if (mageList != null)
 					{
-						for (int num = 0; num < allLocalData4.Count; num++)
+						for (int j = 0; j < mageList.Count; j++)
 						{
-							allLocalData4[num].SetUpgradeUnitData(upgradeUnitData);
+							mageList[j].SetUpgradeUnitData(upgradeUnitData);
 						}
 					}
 				}
-				else if (j == 3)
+				else if (i == 3)
 				{
 					upgradeUnitData = new UpgradeGolemTowerData();
 					upgradeUnitData.ParseData(data[0]);
-					if (allLocalData5 != null)
+					if (golemList != null)
 					{
-						for (int num2 = 0; num2 < allLocalData5.Count; num2++)
+						for (int j = 0; j < golemList.Count; j++)
 						{
-							allLocalData5[num2].SetUpgradeUnitData(upgradeUnitData);
+							golemList[j].SetUpgradeUnitData(upgradeUnitData);
 						}
 					}
 				}
-				else if (j == 4)
+				else if (i == 4)
 				{
 					upgradeUnitData = new UpgradeBaseHeroData();
 					upgradeUnitData.ParseData(data[0]);
-					if (allLocalData != null)
+					if (heroList != null)
 					{
-						for (int num3 = 0; num3 < allLocalData.Count; num3++)
+						for (int j = 0; j < heroList.Count; j++)
 						{
-							allLocalData[num3].SetUpgradeUnitData(upgradeUnitData);
+							heroList[j].SetUpgradeUnitData(upgradeUnitData);
 						}
 					}
 				}
@@ -471,15 +471,15 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 				{
 					upgradeUnitData = new UpgradeUnitData();
 				}
-				list2.Add(upgradeUnitData);
+				upgradeUnitList.Add(upgradeUnitData);
 			}
 		}
-		BaseData.Instance.SetLocalData(list2, LocalDataType.UpgradeUnit);
+		BaseData.Instance.SetLocalData(upgradeUnitList, LocalDataType.UpgradeUnit);
 	}
 
 	private void ReadHeroLocalData()
 	{
-		List<BaseHeroData> list = new List<BaseHeroData>();
+		List<BaseHeroData> heroList = new List<BaseHeroData>();
 		if (heroData.heroDatas == null)
 		{
 			// With no hero assets the hero table is never set, leaving whatever BaseData held
@@ -491,59 +491,59 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 			ImportedDataContainer container = ImportData.GetContainer(heroData.heroDatas[i].name);
 			BaseHeroData baseHeroData = new BaseHeroData();
 			baseHeroData.ParseData(container);
-			ImportedDataContainer container2 = ImportData.GetContainer(heroData.heroDatas[i].name + "_upgrade");
-			BaseHeroData baseHeroData2 = new BaseHeroData();
-			baseHeroData2.ParseData(container2);
-			List<SkillAllLevelData> list2 = new List<SkillAllLevelData>();
+			ImportedDataContainer upgradeContainer = ImportData.GetContainer(heroData.heroDatas[i].name + "_upgrade");
+			BaseHeroData upgradeLevelData = new BaseHeroData();
+			upgradeLevelData.ParseData(upgradeContainer);
+			List<SkillAllLevelData> skills = new List<SkillAllLevelData>();
 			// Hero skills are looked up as "{name}_skill{j}" for j below MaxSkillHero; missing
 			// ones are skipped.
 			for (int j = 0; j < BaseData.Instance.configHero.MaxSkillHero; j++)
 			{
-				ImportedDataContainer container3 = ImportData.GetContainer(heroData.heroDatas[i].name + "_skill" + j);
-				if (container3 != null)
+				ImportedDataContainer skillContainer = ImportData.GetContainer(heroData.heroDatas[i].name + "_skill" + j);
+				if (skillContainer != null)
 				{
 					SkillAllLevelData skillAllLevelData = new SkillAllLevelData();
-					skillAllLevelData.ParseData(container3);
-					list2.Add(skillAllLevelData);
+					skillAllLevelData.ParseData(skillContainer);
+					skills.Add(skillAllLevelData);
 				}
 			}
-			baseHeroData.SetUpgradeLevelData(baseHeroData2);
-			baseHeroData.SetSkillsData(list2);
+			baseHeroData.SetUpgradeLevelData(upgradeLevelData);
+			baseHeroData.SetSkillsData(skills);
 			// The hero's name key uses the parsed Id, not the loop index, unlike the other name
 			// keys.
 			ReadHeroNameLocalize(baseHeroData, baseHeroData.Id);
-			list.Add(baseHeroData);
+			heroList.Add(baseHeroData);
 		}
-		BaseData.Instance.SetLocalData(list, LocalDataType.Hero);
+		BaseData.Instance.SetLocalData(heroList, LocalDataType.Hero);
 	}
 
 	private void ReadShopLocalData()
 	{
 		BaseData instance = BaseData.Instance;
 		data = CSVReader.Read(shopData.dataGem);
-		List<ShopGemItemData> list = new List<ShopGemItemData>();
+		List<ShopGemItemData> gemList = new List<ShopGemItemData>();
 		for (int i = 0; i < data.Count; i++)
 		{
 			ShopGemItemData shopGemItemData = new ShopGemItemData(data[i]);
 			shopGemItemData.SetItemType(ItemType.Gem);
-			list.Add(shopGemItemData);
+			gemList.Add(shopGemItemData);
 		}
-		instance.SetLocalData(list, LocalDataType.ShopGem);
-		List<ShopItemData> list2 = new List<ShopItemData>();
+		instance.SetLocalData(gemList, LocalDataType.ShopGem);
+		List<ShopItemData> powerItemList = new List<ShopItemData>();
 		data = CSVReader.Read(shopData.dataPower);
-		for (int j = 0; j < data.Count; j++)
+		for (int i = 0; i < data.Count; i++)
 		{
 			ShopItemData shopItemData = new ShopItemData();
-			shopItemData.ParseData(data[j]);
+			shopItemData.ParseData(data[i]);
 			shopItemData.SetItemType(ItemType.Power);
-			list2.Add(shopItemData);
+			powerItemList.Add(shopItemData);
 		}
-		instance.SetLocalData(list2, LocalDataType.ShopItem);
-		List<SaleBundleItemData> list3 = new List<SaleBundleItemData>();
+		instance.SetLocalData(powerItemList, LocalDataType.ShopItem);
+		List<SaleBundleItemData> saleBundleList = new List<SaleBundleItemData>();
 		data = CSVReader.Read(shopData.dataSaleBundle);
-		for (int k = 0; k < data.Count; k++)
+		for (int i = 0; i < data.Count; i++)
 		{
-			if (!data[k].ContainsKey("item_id"))
+			if (!data[i].ContainsKey("item_id"))
 			{
 				continue;
 			}
@@ -551,54 +551,54 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 			// bundle is made when the id is at least the current count, so ids must be sorted and
 			// contiguous from 0: with ids 0,0,2 the row with id 2 creates bundle index 1, and the
 			// index check below then drops that row.
-			int num = int.Parse(data[k]["item_id"]);
-			if (num >= list3.Count)
+			int bundleId = int.Parse(data[i]["item_id"]);
+			if (bundleId >= saleBundleList.Count)
 			{
 				SaleBundleItemData saleBundleItemData = new SaleBundleItemData();
 				saleBundleItemData.ClearData();
 				saleBundleItemData.SetItemType(ItemType.SaleBundle);
-				saleBundleItemData.SetSalebundleId(num);
-				list3.Add(saleBundleItemData);
+				saleBundleItemData.SetSalebundleId(bundleId);
+				saleBundleList.Add(saleBundleItemData);
 			}
-			ShopItemData shopItemData2 = new ShopItemData();
-			shopItemData2.ParseData(data[k]);
-			if (num < list3.Count)
+			ShopItemData bundleItemData = new ShopItemData();
+			bundleItemData.ParseData(data[i]);
+			if (bundleId < saleBundleList.Count)
 			{
-				list3[num].AddData(shopItemData2);
+				saleBundleList[bundleId].AddData(bundleItemData);
 			}
 		}
 		// Bundle prices are recomputed only after every row has been added, so each total covers
 		// all of its items.
-		for (int l = 0; l < list3.Count; l++)
+		for (int i = 0; i < saleBundleList.Count; i++)
 		{
-			list3[l].UpdatePrice();
+			saleBundleList[i].UpdatePrice();
 		}
-		instance.SetLocalData(list3, LocalDataType.ShopSaleBundle);
+		instance.SetLocalData(saleBundleList, LocalDataType.ShopSaleBundle);
 		data = CSVReader.Read(shopData.dataExpHero);
-		List<ShopItemData> list4 = new List<ShopItemData>();
-		for (int m = 0; m < data.Count; m++)
+		List<ShopItemData> expHeroList = new List<ShopItemData>();
+		for (int i = 0; i < data.Count; i++)
 		{
-			ShopItemData shopItemData3 = new ShopItemData();
-			shopItemData3.ParseData(data[m]);
-			shopItemData3.SetItemType(ItemType.UpLevelHero);
-			list4.Add(shopItemData3);
+			ShopItemData expHeroItemData = new ShopItemData();
+			expHeroItemData.ParseData(data[i]);
+			expHeroItemData.SetItemType(ItemType.UpLevelHero);
+			expHeroList.Add(expHeroItemData);
 		}
-		instance.SetLocalData(list4, LocalDataType.ShopExpHero);
+		instance.SetLocalData(expHeroList, LocalDataType.ShopExpHero);
 		data = CSVReader.Read(shopData.dataUnlockHero);
-		List<ShopItemData> list5 = new List<ShopItemData>();
-		for (int n = 0; n < data.Count; n++)
+		List<ShopItemData> unlockHeroList = new List<ShopItemData>();
+		for (int i = 0; i < data.Count; i++)
 		{
-			ShopItemData shopItemData4 = new ShopItemData();
-			shopItemData4.ParseData(data[n]);
-			shopItemData4.SetItemType(ItemType.UnlockHero);
-			list5.Add(shopItemData4);
+			ShopItemData unlockHeroItemData = new ShopItemData();
+			unlockHeroItemData.ParseData(data[i]);
+			unlockHeroItemData.SetItemType(ItemType.UnlockHero);
+			unlockHeroList.Add(unlockHeroItemData);
 		}
-		instance.SetLocalData(list5, LocalDataType.ShopUnlockHero);
+		instance.SetLocalData(unlockHeroList, LocalDataType.ShopUnlockHero);
 	}
 
 	private void ReadMapLocalData()
 	{
-		List<MapItemData> list = new List<MapItemData>();
+		List<MapItemData> mapList = new List<MapItemData>();
 		// Map entries are empty placeholders; only their count matters, and it feeds
 		// configMap.MaxNumberMap.
 		if (mapData.mapDatas != null)
@@ -606,67 +606,67 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 			for (int i = 0; i < mapData.mapDatas.Length; i++)
 			{
 				MapItemData item = new MapItemData();
-				list.Add(item);
+				mapList.Add(item);
 			}
 		}
-		BaseData.Instance.SetLocalData(list, LocalDataType.Map);
+		BaseData.Instance.SetLocalData(mapList, LocalDataType.Map);
 	}
 
 	private void ReadQuestLocalData()
 	{
-		List<QuestItemData> list = new List<QuestItemData>();
+		List<QuestItemData> questList = new List<QuestItemData>();
 		if (QuestData != null)
 		{
-			TextAsset data = QuestData.data;
-			this.data = CSVReader.Read(data);
+			TextAsset questAsset = QuestData.data;
+			this.data = CSVReader.Read(questAsset);
 			for (int i = 0; i < this.data.Count; i++)
 			{
 				QuestItemData questItemData = new QuestItemData();
 				questItemData.ParseData(this.data[i]);
-				list.Add(questItemData);
+				questList.Add(questItemData);
 			}
 		}
-		BaseData.Instance.SetLocalData(list, LocalDataType.QuestNormal);
-		List<QuestItemData> list2 = new List<QuestItemData>();
+		BaseData.Instance.SetLocalData(questList, LocalDataType.QuestNormal);
+		List<QuestItemData> achievementList = new List<QuestItemData>();
 		if (AchievementQuestData != null)
 		{
-			TextAsset data2 = AchievementQuestData.data;
-			data = CSVReader.Read(data2);
-			for (int j = 0; j < data.Count; j++)
+			TextAsset achievementAsset = AchievementQuestData.data;
+			data = CSVReader.Read(achievementAsset);
+			for (int i = 0; i < data.Count; i++)
 			{
-				QuestItemData questItemData2 = new QuestItemData();
-				questItemData2.ParseData(data[j]);
-				list2.Add(questItemData2);
+				QuestItemData achievementItemData = new QuestItemData();
+				achievementItemData.ParseData(data[i]);
+				achievementList.Add(achievementItemData);
 			}
 		}
-		BaseData.Instance.SetLocalData(list2, LocalDataType.QuestAchievement);
+		BaseData.Instance.SetLocalData(achievementList, LocalDataType.QuestAchievement);
 	}
 
 	private void ReadSocialLocalData()
 	{
 		data = CSVReader.Read(socialData.fbData);
-		List<FBItemData> list = new List<FBItemData>();
+		List<FBItemData> facebookList = new List<FBItemData>();
 		for (int i = 0; i < data.Count; i++)
 		{
 			FBItemData fBItemData = new FBItemData();
 			fBItemData.ParseData(data[i]);
-			list.Add(fBItemData);
+			facebookList.Add(fBItemData);
 		}
-		BaseData.Instance.SetLocalData(list, LocalDataType.Facebook);
+		BaseData.Instance.SetLocalData(facebookList, LocalDataType.Facebook);
 		data = CSVReader.Read(socialData.daily_gift_data);
-		List<DailyGiftLocalData> list2 = new List<DailyGiftLocalData>();
-		for (int j = 0; j < data.Count; j++)
+		List<DailyGiftLocalData> dailyGiftList = new List<DailyGiftLocalData>();
+		for (int i = 0; i < data.Count; i++)
 		{
 			DailyGiftLocalData dailyGiftLocalData = new DailyGiftLocalData();
-			dailyGiftLocalData.ParseData(data[j]);
-			list2.Add(dailyGiftLocalData);
+			dailyGiftLocalData.ParseData(data[i]);
+			dailyGiftList.Add(dailyGiftLocalData);
 		}
-		BaseData.Instance.SetLocalData(list2, LocalDataType.DailyGift);
+		BaseData.Instance.SetLocalData(dailyGiftList, LocalDataType.DailyGift);
 	}
 
 	private void ReadRewardVideoData()
 	{
-		List<RewardVideoData> list = new List<RewardVideoData>();
+		List<RewardVideoData> rewardVideoList = new List<RewardVideoData>();
 		if (AllData != null)
 		{
 			data = CSVReader.Read(AllData.adsRewardVideoData);
@@ -674,10 +674,10 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 			{
 				RewardVideoData rewardVideoData = new RewardVideoData();
 				rewardVideoData.ParseData(data[i]);
-				list.Add(rewardVideoData);
+				rewardVideoList.Add(rewardVideoData);
 			}
 		}
-		BaseData.Instance.SetLocalData(list, LocalDataType.AdsRewardVideo);
+		BaseData.Instance.SetLocalData(rewardVideoList, LocalDataType.AdsRewardVideo);
 	}
 
 	private void ReadConfigLocalData()
@@ -700,12 +700,12 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 	{
 		// Falls back to language 0 when none is saved, and forces 0 whenever multi-language is
 		// turned off.
-		int @int = PlayerPrefs.GetInt(ConstantKey.LANGUAGE_LOCAL, 0);
+		int language = PlayerPrefs.GetInt(ConstantKey.LANGUAGE_LOCAL, 0);
 		if (!LockScene.Instance.SetMultiLanguage)
 		{
-			@int = 0;
+			language = 0;
 		}
-		BaseUser.Instance.SettingData.OnLanguage = @int;
+		BaseUser.Instance.SettingData.OnLanguage = language;
 	}
 
 	public void ReadTowerSkillData()
@@ -733,9 +733,9 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 		}
 		if (mapData.tournaments != null)
 		{
-			for (int j = 0; j < mapData.tournaments.Length; j++)
+			for (int i = 0; i < mapData.tournaments.Length; i++)
 			{
-				BaseData.Instance.tournament_map_data.Add(mapData.tournaments[j]);
+				BaseData.Instance.tournament_map_data.Add(mapData.tournaments[i]);
 			}
 		}
 	}
@@ -831,36 +831,36 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 	{
 		// Rune sheets are indexed by position: 0 prices, 1 rune items, 2 summon, 3 enhance. Prices
 		// and enhance are read first because every rune item links to both lists.
-		List<Dictionary<string, string>> data = CSVReader.Read(SingletonMonoBehaviour<MainMenuController>.Instance.RuneDatas.datas[0]);
-		List<RunePrice> list = new List<RunePrice>();
-		for (int i = 0; i < data.Count; i++)
+		List<Dictionary<string, string>> priceRows = CSVReader.Read(SingletonMonoBehaviour<MainMenuController>.Instance.RuneDatas.datas[0]);
+		List<RunePrice> priceList = new List<RunePrice>();
+		for (int i = 0; i < priceRows.Count; i++)
 		{
-			list.Add(new RunePrice(data[i]));
+			priceList.Add(new RunePrice(priceRows[i]));
 		}
-		List<Dictionary<string, string>> data2 = CSVReader.Read(SingletonMonoBehaviour<MainMenuController>.Instance.RuneDatas.datas[3]);
-		List<RuneEnhanceItemData> list2 = new List<RuneEnhanceItemData>();
-		for (int j = 0; j < data2.Count; j++)
+		List<Dictionary<string, string>> enhanceRows = CSVReader.Read(SingletonMonoBehaviour<MainMenuController>.Instance.RuneDatas.datas[3]);
+		List<RuneEnhanceItemData> enhanceList = new List<RuneEnhanceItemData>();
+		for (int i = 0; i < enhanceRows.Count; i++)
 		{
-			list2.Add(new RuneEnhanceItemData(data2[j]));
+			enhanceList.Add(new RuneEnhanceItemData(enhanceRows[i]));
 		}
-		List<Dictionary<string, string>> data3 = CSVReader.Read(SingletonMonoBehaviour<MainMenuController>.Instance.RuneDatas.datas[1]);
-		List<RuneItemData> list3 = new List<RuneItemData>();
-		for (int k = 0; k < data3.Count; k++)
+		List<Dictionary<string, string>> runeRows = CSVReader.Read(SingletonMonoBehaviour<MainMenuController>.Instance.RuneDatas.datas[1]);
+		List<RuneItemData> runeList = new List<RuneItemData>();
+		for (int i = 0; i < runeRows.Count; i++)
 		{
-			RuneItemData runeItemData = new RuneItemData(data3[k]);
-			runeItemData.SetRuneCompose(list);
-			runeItemData.SetRuneEnhance(list2);
-			ReadRuneNameLocalize(runeItemData, k);
-			list3.Add(runeItemData);
+			RuneItemData runeItemData = new RuneItemData(runeRows[i]);
+			runeItemData.SetRuneCompose(priceList);
+			runeItemData.SetRuneEnhance(enhanceList);
+			ReadRuneNameLocalize(runeItemData, i);
+			runeList.Add(runeItemData);
 		}
-		BaseData.Instance.SetLocalData(list3, LocalDataType.RuneItem);
-		List<Dictionary<string, string>> data4 = CSVReader.Read(SingletonMonoBehaviour<MainMenuController>.Instance.RuneDatas.datas[2]);
-		List<RuneSummomItemData> list4 = new List<RuneSummomItemData>();
-		for (int l = 0; l < data4.Count; l++)
+		BaseData.Instance.SetLocalData(runeList, LocalDataType.RuneItem);
+		List<Dictionary<string, string>> summonRows = CSVReader.Read(SingletonMonoBehaviour<MainMenuController>.Instance.RuneDatas.datas[2]);
+		List<RuneSummomItemData> summonList = new List<RuneSummomItemData>();
+		for (int i = 0; i < summonRows.Count; i++)
 		{
-			list4.Add(new RuneSummomItemData(data4[l]));
+			summonList.Add(new RuneSummomItemData(summonRows[i]));
 		}
-		BaseData.Instance.SetLocalData(list4, LocalDataType.RuneSummon);
+		BaseData.Instance.SetLocalData(summonList, LocalDataType.RuneSummon);
 	}
 
 	private void ReadRuneNameLocalize(RuneItemData data, int index)
@@ -910,66 +910,66 @@ public class MainMenuController : SingletonMonoBehaviour<MainMenuController>
 	/// </summary>
 	private void RefreshLocalize()
 	{
-		List<ArcherTowerData> allLocalData = BaseData.Instance.GetAllLocalData<ArcherTowerData>(LocalDataType.Archer);
-		List<BarrackTowerData> allLocalData2 = BaseData.Instance.GetAllLocalData<BarrackTowerData>(LocalDataType.Barrack);
-		List<MageTowerData> allLocalData3 = BaseData.Instance.GetAllLocalData<MageTowerData>(LocalDataType.Mage);
-		List<GolemTowerData> allLocalData4 = BaseData.Instance.GetAllLocalData<GolemTowerData>(LocalDataType.Golem);
-		List<ElfSentinelTowerData> allLocalData5 = BaseData.Instance.GetAllLocalData<ElfSentinelTowerData>(LocalDataType.ElfBarrack);
-		if (allLocalData != null)
+		List<ArcherTowerData> archerList = BaseData.Instance.GetAllLocalData<ArcherTowerData>(LocalDataType.Archer);
+		List<BarrackTowerData> barrackList = BaseData.Instance.GetAllLocalData<BarrackTowerData>(LocalDataType.Barrack);
+		List<MageTowerData> mageList = BaseData.Instance.GetAllLocalData<MageTowerData>(LocalDataType.Mage);
+		List<GolemTowerData> golemList = BaseData.Instance.GetAllLocalData<GolemTowerData>(LocalDataType.Golem);
+		List<ElfSentinelTowerData> elfBarrackList = BaseData.Instance.GetAllLocalData<ElfSentinelTowerData>(LocalDataType.ElfBarrack);
+		if (archerList != null)
 		{
-			for (int i = 0; i < allLocalData.Count; i++)
+			for (int i = 0; i < archerList.Count; i++)
 			{
-				ReadTowerNameLocalize(allLocalData[i], "0_", i);
+				ReadTowerNameLocalize(archerList[i], "0_", i);
 			}
 		}
-		if (allLocalData2 != null)
+		if (barrackList != null)
 		{
-			for (int j = 0; j < allLocalData2.Count; j++)
+			for (int i = 0; i < barrackList.Count; i++)
 			{
-				ReadTowerNameLocalize(allLocalData2[j], "1_", j);
+				ReadTowerNameLocalize(barrackList[i], "1_", i);
 			}
 		}
-		if (allLocalData3 != null)
+		if (mageList != null)
 		{
-			for (int k = 0; k < allLocalData3.Count; k++)
+			for (int i = 0; i < mageList.Count; i++)
 			{
-				ReadTowerNameLocalize(allLocalData3[k], "2_", k);
+				ReadTowerNameLocalize(mageList[i], "2_", i);
 			}
 		}
-		if (allLocalData4 != null)
+		if (golemList != null)
 		{
-			for (int l = 0; l < allLocalData4.Count; l++)
+			for (int i = 0; i < golemList.Count; i++)
 			{
-				ReadTowerNameLocalize(allLocalData4[l], "3_", l);
+				ReadTowerNameLocalize(golemList[i], "3_", i);
 			}
 		}
-		if (allLocalData5 != null)
+		if (elfBarrackList != null)
 		{
-			for (int m = 0; m < allLocalData5.Count; m++)
+			for (int i = 0; i < elfBarrackList.Count; i++)
 			{
-				ReadTowerNameLocalize(allLocalData5[m], "4_", m);
+				ReadTowerNameLocalize(elfBarrackList[i], "4_", i);
 			}
 		}
-		List<BaseEnemyData> allLocalData6 = BaseData.Instance.GetAllLocalData<BaseEnemyData>(LocalDataType.EnemyNormal);
-		List<BaseEnemyData> allLocalData7 = BaseData.Instance.GetAllLocalData<BaseEnemyData>(LocalDataType.EnemyHard);
+		List<BaseEnemyData> normalEnemyList = BaseData.Instance.GetAllLocalData<BaseEnemyData>(LocalDataType.EnemyNormal);
+		List<BaseEnemyData> hardEnemyList = BaseData.Instance.GetAllLocalData<BaseEnemyData>(LocalDataType.EnemyHard);
 		// Enemy names are refreshed only when both difficulty lists exist and match in length,
 		// since they share one key per index.
-		if (allLocalData6 != null && allLocalData7 != null && allLocalData6.Count == allLocalData7.Count)
+		if (normalEnemyList != null && hardEnemyList != null && normalEnemyList.Count == hardEnemyList.Count)
 		{
-			for (int n = 0; n < allLocalData6.Count; n++)
+			for (int i = 0; i < normalEnemyList.Count; i++)
 			{
-				ReadEnemyNameLocalize(allLocalData6[n], n);
-				ReadEnemyNameLocalize(allLocalData7[n], n);
+				ReadEnemyNameLocalize(normalEnemyList[i], i);
+				ReadEnemyNameLocalize(hardEnemyList[i], i);
 			}
 		}
-		List<ItemBaseItemData> allLocalData8 = BaseData.Instance.GetAllLocalData<ItemBaseItemData>(LocalDataType.Item);
-		if (allLocalData8 == null)
+		List<ItemBaseItemData> itemList = BaseData.Instance.GetAllLocalData<ItemBaseItemData>(LocalDataType.Item);
+		if (itemList == null)
 		{
 			return;
 		}
-		for (int num = 0; num < allLocalData8.Count; num++)
+		for (int i = 0; i < itemList.Count; i++)
 		{
-			ReadPowerNameLocalize(allLocalData8[num], num);
+			ReadPowerNameLocalize(itemList[i], i);
 		}
 	}
 }
