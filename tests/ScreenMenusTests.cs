@@ -50,10 +50,16 @@ public class ScreenMenusTests : World
         ScreenGiftsBoot.BootToWorldMap(dataDir);
         Assert.Equal("vi", LocalizationManager.CurrentLanguageCode);
 
-        OpenLanguagePicker();
+        var picker = OpenLanguagePicker();
         SSSceneManager.Instance.Close();
         Assert.Equal(1, BaseUser.Instance.SettingData.OnLanguage);
         Assert.Equal("vi", LocalizationManager.CurrentLanguageCode);
+
+        // The settings popup's language button opens the same picker, where English (language 0) is picked.
+        Part<SettingPopupScene>(SSSceneManager.Instance.transform).OnClickBtnSelectLanguage();
+        Steps(1);
+        picker.GetComponentsInChildren<LanguageItemItemUI>()[0].GetComponent<Button>().OnPointerClick(null);
+        Assert.Equal(0, BaseUser.Instance.SettingData.OnLanguage);
         Assert.Empty(Host.Exceptions);
     }
 

@@ -15,6 +15,7 @@ namespace UI
             // the picked string back to its enum value.
             Language.SelectLanguageData curData = new Language.SelectLanguageData();
             curData.type = Language.SelectLanguageType.SetLanguage;
+            curData.SplitCount = BaseData.Instance.config.LanguageMaxNumberLanguageInLine;
             curData.list = new List<string>();
 
             foreach (var val in (Language.LanguageType[])System.Enum.GetValues(typeof(Language.LanguageType)))
@@ -46,6 +47,7 @@ namespace UI
                     FindObjectOfType<RootScene>().GetComponent<RootScene>().Init();
                 }
             };
+            SSSceneManager.Instance.PopUp(Constant.SceneName.SelectLanguageScene, curData);
         }
         public void OnClickShowAchievement()
         {
