@@ -232,20 +232,29 @@ public class ScreenRuneTests : ScreenStage
         Assert.Empty(Host.Exceptions);
     }
 
-    // A rune worn by hero 0 (rune 1, star 0: +2 armour) counts in the hero's figures once the rune screen closes.
+    // A rune worn by hero 0 (rune 1, star 0: +2 armour) counts in the hero's figures once the rune screen closes; a
+    // damage rune whose kind, star and level add up the same (0, 1, 0) takes its place, and the armour goes.
     [Fact]
     public void ARuneWornByAHeroCountsInItsFiguresWhenTheScreenCloses()
     {
         Boot();
-        var rune = Give((1, 0, 0))[0];
+        var runes = Give((1, 0, 0), (0, 1, 0));
         var hero = BaseData.Instance.GetLocalData<LocalData.BaseHeroData>(LocalDataType.Hero, 0);
         float armour = hero.GetTotalArmor(0, 0);
         var scene = OpenRunes();
-        Tap(scene, rune);
+        Tap(scene, runes[0]);
         Menu(scene).OnClickBtn((int)RuneCallbackType.Equip);
         Menu(scene).OnClickSlotEquip(0);
         scene.OnClickCloseBtn();
         Assert.Equal(armour + 2, hero.GetTotalArmor(0, 0));
+
+        scene = OpenRunes();
+        Tap(scene, runes[1]);
+        Menu(scene).OnClickBtn((int)RuneCallbackType.Equip);
+        Menu(scene).OnClickSlotEquip(0);
+        Answer(true);
+        scene.OnClickCloseBtn();
+        Assert.Equal(armour, hero.GetTotalArmor(0, 0));
         Assert.Empty(Host.Exceptions);
     }
 

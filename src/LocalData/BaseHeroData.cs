@@ -101,12 +101,12 @@ namespace LocalData
         }
 
         /// <summary>
-        /// The -1 seeds differ from any real level or rune key, so the first UpdateCacheData call
-        /// always rebuilds every part.
+        /// The -1 and null seeds differ from any real level or rune key, so the first
+        /// UpdateCacheData call always rebuilds every part.
         /// </summary>
         int levelCache = -1;
         int levelUpgradeCache = -1;
-        int runeCache = -1;
+        string runeCache = null;
 
         /// <summary>
         /// The level arguments are ignored; the value is whatever the last UpdateCacheData call
@@ -347,12 +347,12 @@ namespace LocalData
         /// </summary>
         bool CheckUpdateRune(List<Data.RuneItem> list)
         {
-            int runeCacheTemp = 0;
+            string runeCacheTemp = string.Empty;
             if (list != null) {
                 runeCacheTemp += list.Count;
                 for (int i = 0; i < list.Count; i++) {
                     var item = list[i];
-                    runeCacheTemp += (item.Id + item.Level + item.Star);
+                    runeCacheTemp += ("|" + item.Id + "_" + item.Level + "_" + item.Star);
                 }
             }
 
@@ -636,7 +636,7 @@ namespace LocalData
                 // Rune ratios depend on the Base entry and the passive values on the level, so a
                 // level change forces the upgrade and rune parts to rebuild below.
                 levelUpgradeCache = -1;
-                runeCache = -1;
+                runeCache = null;
             }
 
             if (CheckUpdateUpgrade(levelUpgrade)) {
