@@ -283,6 +283,17 @@ public class BattleWaveTests : World
         Assert.Equal(new[] { 1 }, Ids(BattleStage.Wave(2)));
         Assert.Equal(300, (int)data.Gold);
         Assert.Equal(15, (int)data.CurrentHealth);
+
+        // Played, the repeated wave's enemies come with 150 percent of their first figures.
+        var health = new List<float>();
+        EventManager.EnemyEvent spawned = e => health.Add(e.maxHealth);
+        EventManager.NewEnemySpawned += spawned;
+        PlayFirstWave();
+        BattleStage.CallWave();
+        BattleStage.Run(1.25f);
+        EventManager.NewEnemySpawned -= spawned;
+        Assert.Equal(3, health.Count);
+        Assert.Equal(health[0] * 1.5f, health[2], 3);
         Assert.Empty(Host.Exceptions);
     }
 

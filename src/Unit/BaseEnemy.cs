@@ -185,16 +185,16 @@ namespace Unit
 		}
 
 		public virtual void SetUpgradeData(float increase){
-			// increase is a fraction added on top, e.g. 0.2 turns 100 health into 120; a value of
-			// exactly 1 is skipped.
+			// increase is a multiplier, e.g. 1.5 turns 100 health into 150; 1, the value of every
+			// campaign enemy, leaves the stats as they are.
 			if(increase != 1){
-				maxHealth += (increase * maxHealth);
-				maxDamage += (increase * maxDamage);
-				minDamage += (increase * minDamage);
-				maxRangedDamage += (increase * maxRangedDamage);
-				minRangedDamage += (increase * minRangedDamage);
-				maxArmor += (increase * maxArmor);
-				maxResistance += (increase * maxResistance);
+				maxHealth *= increase;
+				maxDamage *= increase;
+				minDamage *= increase;
+				maxRangedDamage *= increase;
+				minRangedDamage *= increase;
+				maxArmor *= increase;
+				maxResistance *= increase;
 			}
 		}
 
