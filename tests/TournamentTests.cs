@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Data;
 using Tournament;
@@ -164,6 +165,27 @@ public class TournamentTests : SocialWorld
         Assert.Equal(config.season.number_per_grand_season.ToString(), rules.GrandSeasonLb.text);
         Assert.Equal(config.player.max_item_usage.ToString(), rules.LimitItemLb.text);
         Assert.Equal(group.max_player + " " + group.number_player_rank_up, rules.GroupLb.text);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // The rewards' grand tab: a row for the first, one for 2nd-10th, then one for each band of the top percent. A config
+    // without the 2nd-10th rewards hides that row, and each band keeps its own row.
+    [Fact]
+    public void GrandRewardsShowEachPlaceAndBandInItsRow()
+    {
+        Boot();
+        var scene = OpenTournament();
+        TournamentService.Instance.Config.grandReward.rewards.Remove(1);
+        scene.OnClickRewardBtn();
+        var popup = Shown<TournamentRewardsScene>();
+        // The scene file's parts: the row list, a row prefab without prize slots, the tab bar telling the popup.
+        popup.UIItems = new List<TournamentRewardItemUI>();
+        popup.giftPrefab.listGift = new List<RewardItemUI>();
+        popup.tabbar.listeners.Add(popup.gameObject);
+
+        popup.tabbar.SetSelected(1);
+        var rows = popup.UIItems.Where(r => r.gameObject.activeSelf).Select(r => r.RankNameLb.text);
+        Assert.Equal(new[] { "1st", "0-1%", "1-5%", "5-10%", "10-20%", "20-50%", "50-100%" }, rows);
         Assert.Empty(Host.Exceptions);
     }
 

@@ -108,10 +108,9 @@ namespace Tournament
                         if (i == 0 || i == 1)
                         {
                             key = i;
-                            if (rewards.ContainsKey(key))
-                            {
-                                list.Add(rewards[key]);
-                            }
+                            // A row without rewards keeps its place, so the rows after it keep
+                            // their bands and rank types; it is hidden below.
+                            list.Add(rewards.ContainsKey(key) ? rewards[key] : null);
                             listRate.Add(i - 2);
                         }
                         else if (i >= 2)
@@ -119,10 +118,7 @@ namespace Tournament
                             // Percentage rows use keys 100, 101, and so on. For example, row 2
                             // uses key 100.
                             key = 100 + i - 2;
-                            if (rewards.ContainsKey(key))
-                            {
-                                list.Add(rewards[key]);
-                            }
+                            list.Add(rewards.ContainsKey(key) ? rewards[key] : null);
                             if (rate != null)
                             {
                                 // Row 2 adds a leading 0 plus rate[0], and each later row adds
@@ -177,7 +173,7 @@ namespace Tournament
             int count = list.Count;
             for (int i = 0; i < UIItems.Count; i++)
             {
-                if (i < count)
+                if (i < count && list[i] != null)
                 {
                     UIItems[i].gameObject.SetActive(true);
                     // This needs listRate to hold at least count+1 entries, because the end of
