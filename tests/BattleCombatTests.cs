@@ -222,6 +222,42 @@ public class BattleCombatRuleTests : BattleCombatWorld
         Assert.Equal(kills, enemy.isDead);
     }
 
+    // Zelos's drain aura slows the enemies that walk into it; once the channel has run its full time they walk at full
+    // speed again.
+    [Fact]
+    public void ZelosDrainAuraSlowEndsWithTheChannel()
+    {
+        var slow = Effect<SlowEffect>(40);
+        slow.myType = DynamicEffect.EFFECT_TYPE.SLOW;
+        var heroGo = new GameObject("zelos");
+        heroGo.SetActive(false);
+        var hero = heroGo.AddComponent<Zelos>();
+        SceneFiller.Fill(hero);
+        hero.myDetectAttack.myHost = hero;
+        var skill = heroGo.AddComponent<ZelosSkill0>();
+        skill.myHero = hero;
+        skill.slowEfPrefab = slow;
+        SceneFiller.Fill(skill);
+        heroGo.SetActive(true);
+        skill.SetData(0);
+        skill.mySkill.time = 3;
+        skill.mySkill.time_per_time = 1;
+        skill.mySkill.ratio1 = 30;
+        hero.myState = StateUnit.SKILL;
+        var enemy = Enemy(1);
+
+        // The skill animation's event starts the channel, which opens the aura a frame later.
+        skill.SendMessage("ReadySkill0");
+        Host.Step(0.1f);
+        skill.range.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
+        Assert.Equal(0.7f * enemy.maxMoveSpeed, enemy.moveSpeed, 4);
+
+        Host.Run(40, 0.1f);
+        Assert.Equal(enemy.maxMoveSpeed, enemy.moveSpeed);
+        Assert.Empty(enemy.myEffects);
+        Assert.Empty(Host.Exceptions);
+    }
+
     // A griffin that grabs its prey first clears every effect on it, then holds it stunned.
     [Fact]
     public void AGriffinClearsEveryEffectOnItsPrey()

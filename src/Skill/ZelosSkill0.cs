@@ -167,7 +167,8 @@ namespace Skill
             range.myCircle.enabled = false;
 
             yield return new WaitForEndOfFrame();
-            // Effects are cleared by hand only on early exit; a full run leaves them to time out.
+            // The aura and health effects are stopped by hand only on early exit; a full run
+            // leaves them to time out. The untimed slows end with the channel either way.
             if (time < maxTime)
             {
                 if (efAura)
@@ -178,12 +179,12 @@ namespace Skill
                 {
                     efHealth.OnGetRemove();
                 }
-                foreach (var item in mapEf)
+            }
+            foreach (var item in mapEf)
+            {
+                if (item.Value != null && item.Value.gameObject.activeInHierarchy)
                 {
-                    if (item.Value != null && item.Value.gameObject.activeInHierarchy)
-                    {
-                        item.Value.OnGetRemove();
-                    }
+                    item.Value.OnGetRemove();
                 }
             }
         }
